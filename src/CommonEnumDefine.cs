@@ -182,6 +182,7 @@ public enum SoundType
 public enum TaskType
 {
     Normal =1,
+    Pass_Level,
 }
 
 public enum UIDlgId

@@ -45,19 +45,19 @@ public class SceneGen : MonoBehaviour
 	public MonsterStruct[] spawnerStruct;
 
 	[HideInInspector]
-	public Dictionary<MonsterType, GameObject> dicMonster;
+	public Dictionary<MonsterType, GameObject> dicMonster = new Dictionary<MonsterType, GameObject>();
 
 	[Header("障碍物预设列表")]
 	public ObstacleStruct[] obstacleStructs;
 
 	[HideInInspector]
-	public Dictionary<ObstacleType, GameObject> dicObstacle;
+	public Dictionary<ObstacleType, GameObject> dicObstacle = new Dictionary<ObstacleType, GameObject>();
 
 	[Header("道具预设列表")]
 	public PropStruct[] propStructs;
 
 	[HideInInspector]
-	public Dictionary<PropType, GameObject> dicProp;
+	public Dictionary<PropType, GameObject> dicProp = new Dictionary<PropType, GameObject>();
 
 	public Transform dynamicRoot;
 

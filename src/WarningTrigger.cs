@@ -20,7 +20,7 @@ public class WarningTrigger : MonoBehaviour {
         if (isTrigger) {
             return;
         }
-        PlayWindow.Instance.SetWarningActive();
+        PlayWindow.Instance.SetWarningActive(true);
         SoundSys.Instance.PlaySoundByType(SoundType.BossWarning);
         EnvironmentMgr.Instance.SetBossEnviroment();
         isTrigger = true;
