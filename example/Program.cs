@@ -4,20 +4,19 @@ using System;
 using System.IO;
 using UnityEngine;
 
-namespace ExampleHost
+namespace ExampleHost;
+
+public static class Program
 {
-    public static class Program
+    public static void Main()
     {
-        public static void Main()
+        PlayerPrefs.FilePath = Path.Combine(Environment.CurrentDirectory, "player.prefs");
+        Host.Build();
+        string line;
+        while ((line = Console.ReadLine()) != null)
         {
-            PlayerPrefs.FilePath = Path.Combine(Environment.CurrentDirectory, "player.prefs");
-            Host.Build();
-            string line;
-            while ((line = Console.ReadLine()) != null)
-            {
-                string output = Host.Run(line);
-                if (output.Length > 0) Console.WriteLine(output);
-            }
+            string output = Host.Run(line);
+            if (output.Length > 0) Console.WriteLine(output);
         }
     }
 }
