@@ -47,25 +47,19 @@ public class CurrencyMgr
     }
 
     /// <summary>
-    /// Adds num (spends with a negative num), saves and raises OnRefreshCurrencyAction; a key
-    /// change also raises ActionMgr.OnRefreshKeyImageAction. Spending more than is held changes
-    /// nothing and returns false.
+    /// Adds num, saves and raises OnRefreshCurrencyAction; a key change also raises
+    /// ActionMgr.OnRefreshKeyImageAction.
     /// </summary>
-    public bool AddCurrency(CurrencyType type, int num = 1)
+    public void AddCurrency(CurrencyType type, int num = 1)
     {
-        int cur = type == CurrencyType.Gold ? _gold : _key;
-        if (cur + num < 0)
-        {
-            return false;
-        }
         if (type == CurrencyType.Gold)
         {
-            _gold = cur + num;
+            _gold += num;
             PlayerPrefs.SetInt(Key_Gold, _gold);
         }
         else
         {
-            _key = cur + num;
+            _key += num;
             PlayerPrefs.SetInt(Key_Key, _key);
             if (ActionMgr.Instance.OnRefreshKeyImageAction != null)
             {
@@ -76,6 +70,5 @@ public class CurrencyMgr
         {
             OnRefreshCurrencyAction();
         }
-        return true;
     }
 }
