@@ -175,7 +175,7 @@ public static partial class SceneBuilder
         show.upLevelEffect = upEffect;
         show.resultTransParent = Tf("ResultModeRoot", show.transform, new Vector3(-2, 0, 0));
 
-        UI(root, uiMgr, mask, mainCam);
+        UI(root, uiMgr, mask);
     }
 
     static ScenerySys Scenery(Transform root)

@@ -14,12 +14,13 @@ public static partial class SceneBuilder
     /// <summary>The bars drawn by fillAmount (Host.Show prints them).</summary>
     public static readonly List<Image> FilledImages = new List<Image>();
 
-    static void UI(Transform root, UIMgr uiMgr, MaskDynamicMgr mask, Camera mainCam)
+    static void UI(Transform root, UIMgr uiMgr, MaskDynamicMgr mask)
     {
         GameObject canvasGo = Panel("UIRoot", root);
         ((RectTransform)canvasGo.transform).sizeDelta = new Vector2(1080, 1920);
         Canvas canvas = canvasGo.AddComponent<Canvas>();
-        canvas.worldCamera = mainCam;
+        // Screen Space - Camera: the UI camera's 60° view is filled by the 1080x1920 canvas.
+        canvas.worldCamera = Go("UICamera", canvasGo.transform, new Vector3(0, 0, -960 / (float)Math.Tan(Math.PI / 6)), typeof(Camera)).GetComponent<Camera>();
         Transform ui = canvasGo.transform;
         MainWindow main = MainWin(ui);
         PlayWindow play = PlayWin(ui);
@@ -57,6 +58,7 @@ public static partial class SceneBuilder
         Transform t = m.transform;
         m.goldTween = Panel("CoinIcon", t, true, typeof(Image)).AddComponent<TweenScale>();
         m.coinT = Txt("coinT", m.goldTween.transform);
+        ((RectTransform)m.goldTween.transform).anchoredPosition = new Vector2(-380, 860);
         m.normalRacePanel = Panel("NormalRacePanel", t);
         Animate(m.normalRacePanel, ("NormalRace", 0.5f));
         m.levelInfoText = Txt("levelInfoText", m.normalRacePanel.transform);
@@ -76,6 +78,7 @@ public static partial class SceneBuilder
         m.boxEffectGo = Panel("BoxEffect", gift.transform, true, typeof(ParticleSystem), typeof(ParticaleAnimator));
         m.giftTimeText = Txt("giftTimeText", gift.transform);
         GameObject pow = Btn("Btn_Pow", t, m.Btn_OnPowNumClick);
+        ((RectTransform)pow.transform).anchoredPosition = new Vector2(380, 860);
         m.powNum = Txt("powNum", pow.transform);
         m.timeText = Txt("timeText", pow.transform);
         Wire(m);

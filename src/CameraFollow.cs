@@ -42,7 +42,7 @@ public class CameraFollow : MonoBehaviour
 
     Vector3 positionOffset;
     //标记是否达到终点线
-    bool isCrossLine;
+    public bool isCrossLine;
 
     void Awake()
     {

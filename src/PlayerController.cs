@@ -94,9 +94,13 @@ public class PlayerController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Stops with the victory animation; the camera frames the end point until GoBackHomeData.
+    /// </summary>
     public void CrossFinishLine()
     {
         Stop(victoryAni);
+        CameraFollow.Instance.isCrossLine = true;
     }
 
     /// <summary>
@@ -153,6 +157,7 @@ public class PlayerController : MonoBehaviour
         IsAddBulletBuff = false;
         mTrans.position = SceneGen.Instance.StartPosTransform.position;
         PlayAni(idleAni);
+        CameraFollow.Instance.isCrossLine = false;
         CameraFollow.Instance.GoBackHome();
     }
 
