@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): a small working tween engine covering what the game calls.
 // Tweens advance each frame from a hidden driver behaviour on a "[DOTween]" object made lazily;
-// values move over the duration (eased, with loops and delay) and callbacks fire at the end.
+// values move over the duration (eased, with loops) and callbacks fire at the end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,56 +16,44 @@ namespace DG.Tweening
 {
     using DG.Tweening.Core;
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    // Families after Linear come in In/Out/InOut triplets (Eval relies on the order).
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
-    }
+    public enum RotateMode { Fast }
+    // The eases the game sets, and OutQuad, the default.
+    public enum Ease { OutQuad, InCubic }
 
     public abstract class Tween
     {
         internal object target;
-        internal float duration, delay, elapsed;
+        internal float duration, elapsed;
         internal int loops = 1, curLoop;
-        internal LoopType loopType;
-        internal bool independent, autoKill = true, playing = true, started, completed, killed;
-        internal TweenCallback onComplete;
+        internal bool started, completed, killed;
 
-        internal float Full => delay + duration * (loops < 0 ? 1 : loops);
+        internal float Full => duration * (loops < 0 ? 1 : loops);
         internal abstract void Apply(float t);   // t: time within one loop, 0..duration
         internal virtual void NewLoop() { }
 
-        // p: time from the start, delay included. Returns true when the tween has just completed.
+        // p: time from the start. Returns true when the tween has just completed.
         internal bool Goto(float p)
         {
-            if (p < delay) { if (started) Apply(0); return false; }
             started = true;
-            p -= delay;
             int max = duration <= 0 ? 1 : loops < 0 ? int.MaxValue : Math.Max(loops, 1);
             int li = duration > 0 ? (int)Math.Min(p / duration, int.MaxValue - 1) : max;
             float t = duration > 0 ? p - li * duration : 0;
             if (li >= max) { li = max - 1; t = duration; }
             if (li < curLoop) curLoop = li;
-            while (curLoop < li) { Apply(loopType == LoopType.Yoyo && curLoop % 2 == 1 ? 0 : duration); curLoop++; NewLoop(); }
-            Apply(loopType == LoopType.Yoyo && li % 2 == 1 ? duration - t : t);
+            while (curLoop < li) { Apply(duration); curLoop++; NewLoop(); }
+            Apply(t);
             if (loops < 0 || p < duration * max) { completed = false; return false; }
             if (completed) return false;
             completed = true;
-            onComplete?.Invoke();
             return true;
         }
 
         internal void Advance(float dt)
         {
-            if (!playing || killed) return;
+            if (killed) return;
             if (target is UnityEngine.Object o && o == null) { killed = true; return; }   // safe mode
             elapsed += dt;
-            if (Goto(elapsed)) { if (autoKill) killed = true; else playing = false; }
+            if (Goto(elapsed)) killed = true;
         }
 
         public void Kill(bool complete = false)
@@ -96,7 +84,7 @@ namespace DG.Tweening
 
         // A nested tween is moved only when its position changes (its elapsed holds the last one).
         static void Go(Tween tw, float p) { if (tw.elapsed != p) { tw.elapsed = p; tw.Goto(p); } }
-        internal override void NewLoop() { if (loopType == LoopType.Restart) prev = -1; }
+        internal override void NewLoop() { prev = -1; }
         internal override void Apply(float t)
         {
             for (int i = items.Count - 1; i >= 0; i--)
@@ -134,7 +122,7 @@ namespace DG.Tweening
             void Update()
             {
                 foreach (var t in running.ToArray())
-                    t.Advance(t.independent ? Time.unscaledDeltaTime : Time.deltaTime);
+                    t.Advance(Time.deltaTime);
                 running.RemoveAll(t => t.killed);
             }
         }
@@ -163,10 +151,6 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => Add(new Sequence());
 
-        public static Tweener To(DOGetter<float> g, DOSetter<float> s, float end, float d) =>
-            Make(null, () => g(), v => s(v), end, d, (a, b, f) => a + (b - a) * f);
-        public static Tweener To(DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float d) =>
-            Make(null, () => g(), v => s(v), end, d, LerpV);
         public static Tweener To(DOGetter<Color> g, DOSetter<Color> s, Color end, float d) =>
             Make(null, () => g(), v => s(v), end, d, LerpC);
 
@@ -183,49 +167,13 @@ namespace DG.Tweening
         internal static Color LerpC(Color a, Color b, float f) =>
             new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f);
 
-        internal static float Eval(Ease e, float t)
-        {
-            if (e == Ease.Linear) return t;
-            if (e == Ease.Unset) e = Ease.OutQuad;
-            int fam = (e - Ease.InSine) / 3, mode = (e - Ease.InSine) % 3;
-            Func<float, float> f = x => In(fam, x);
-            if (mode == 0) return f(t);
-            if (mode == 1) return 1 - f(1 - t);
-            return t < 0.5f ? f(2 * t) / 2 : 1 - f(2 - 2 * t) / 2;
-        }
-
-        static float In(int fam, float t)
-        {
-            switch (fam)
-            {
-                case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case 1: case 2: case 3: case 4: return (float)Math.Pow(t, fam + 1);
-                case 5: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
-                case 6: return 1 - (float)Math.Sqrt(Math.Max(0, 1 - t * t));
-                case 7: return t <= 0 || t >= 1 ? t : -(float)(Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
-                case 8: return t * t * (2.70158f * t - 1.70158f);
-                default: return 1 - OutBounce(1 - t);
-            }
-        }
-
-        static float OutBounce(float t)
-        {
-            if (t < 1 / 2.75f) return 7.5625f * t * t;
-            if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-            if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-            t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
-        }
+        internal static float Eval(Ease e, float t) => e == Ease.InCubic ? (float)Math.Pow(t, 3) : 1 - (float)Math.Pow(1 - t, 2);
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease e) where T : Tween { if (t is Tweener tw) tw.ease = e; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType type = LoopType.Restart) where T : Tween
-        { t.loops = loops == 0 ? 1 : loops; t.loopType = type == LoopType.Incremental ? LoopType.Restart : type; return t; }
-        public static T SetDelay<T>(this T t, float d) where T : Tween { t.delay = d; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback cb) where T : Tween { t.onComplete = cb; return t; }
+        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
     }
 
     public static class ShortcutExtensions
@@ -243,7 +191,7 @@ namespace DG.Tweening
         {
             return DOTween.Make(tr, () => tr.eulerAngles, v => tr.eulerAngles = v, end, d, (a, b, f) =>
             {
-                if (mode == RotateMode.Fast) b = a + new Vector3(Wrap(b.x - a.x), Wrap(b.y - a.y), Wrap(b.z - a.z));
+                b = a + new Vector3(Wrap(b.x - a.x), Wrap(b.y - a.y), Wrap(b.z - a.z));
                 return a + (b - a) * f;
             });
         }

@@ -147,7 +147,7 @@ public static class EngineHost
             Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
             return null;
         }
-        var c = new Coroutine { owner = owner, root = routine };
+        var c = new Coroutine { owner = owner };
         c.stack.Push(routine);
         coroutines.Add(c);
         Advance(c);
@@ -212,7 +212,7 @@ public static class EngineHost
     }
 
     // ---- Instantiate ----
-    internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+    internal static Object Clone(Object original, Transform parent, bool worldStays)
     {
         if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
         var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -229,13 +229,12 @@ public static class EngineHost
         foreach (var kv in map) if (kv.Key is Component c) CopyFields(c, kv.Value, map, 0);
         root._name = src.name + "(Clone)";
         var rt = root.tr;
-        if (parent is null && pos == null) { rt.lp = src.tr.position; rt.lr = src.tr.rotation; }
+        if (parent is null) { rt.lp = src.tr.position; rt.lr = src.tr.rotation; }
         if (!(parent is null))
         {
             rt._parent = parent; parent.children.Add(rt);
             if (worldStays) { rt.position = src.tr.position; rt.rotation = src.tr.rotation; }
         }
-        if (pos != null) { rt.position = pos.Value; rt.rotation = rot.Value; }
         Refresh(root);
         return map[original];
     }

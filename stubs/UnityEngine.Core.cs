@@ -27,9 +27,8 @@ public class Object
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-    public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false, null, null);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays, null, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)EngineHost.Clone(original, parent, false, position, rotation);
+    public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false);
+    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays);
     /// <summary>At the end of the frame, or t seconds (scaled) later.</summary>
     public static void Destroy(Object obj, float t = 0f) => EngineHost.QueueDestroy(obj, t);
     /// <summary>Now, with OnDisable and OnDestroy.</summary>
@@ -38,7 +37,7 @@ public class Object
 }
 
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-public enum Space { World, Self }
+public enum Space { Self }
 
 public sealed class GameObject : Object
 {
@@ -49,7 +48,6 @@ public sealed class GameObject : Object
     public int layer;
 
     internal GameObject(bool raw) { }
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name, params Type[] components)
     {
         _name = name;
@@ -64,7 +62,6 @@ public sealed class GameObject : Object
     public bool activeInHierarchy => !destroyed && activeSelfField && (tr._parent is null || tr._parent.go.activeInHierarchy);
     /// <summary>False for prefabs (EngineHost.MakePrefab) and their children.</summary>
     internal bool InScene => !destroyed && !asset && (tr._parent is null || tr._parent.go.InScene);
-    public bool CompareTag(string t) => tag == t;
     public void SetActive(bool value)
     {
         if (activeSelfField == value) return;
@@ -115,7 +112,6 @@ public sealed class GameObject : Object
         return default;
     }
 
-    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
     /// <summary>Calls the method (any visibility; taking the value, or nothing) on every MonoBehaviour here.</summary>
     public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
     {
@@ -125,19 +121,6 @@ public sealed class GameObject : Object
         if (!found && options == SendMessageOptions.RequireReceiver)
             Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
     }
-
-    /// <summary>First active scene object with that name; "a/b" walks a path from a root.</summary>
-    public static GameObject Find(string name)
-    {
-        var parts = name.Trim('/').Split(new[] { '/' }, 2);
-        foreach (var g in EngineHost.all.ToArray())
-        {
-            if (g.name != parts[0] || !g.InScene || (parts.Length > 1 && !(g.tr._parent is null))) continue;
-            var t = parts.Length > 1 ? g.tr.Find(parts[1]) : g.tr;
-            if (t != null && t.go.activeInHierarchy) return t.go;
-        }
-        return null;
-    }
 }
 
 public class Component : Object
@@ -146,13 +129,11 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go?.tr;
     public override string name { get => go?.name; set => go.name = value; }
-    public string tag { get => go.tag; set => go.tag = value; }
+    public string tag => go.tag;
     public T GetComponent<T>() => go.GetComponent<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-    public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
 }
 
 public class Behaviour : Component
@@ -172,14 +153,6 @@ public class MonoBehaviour : Behaviour
     /// <summary>Runs the routine to its first yield now; null (and an error) on an inactive object.</summary>
     public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => routine?.Stop();
-    public void StopCoroutine(IEnumerator routine)
-    {
-        foreach (var c in EngineHost.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Stop();
-    }
-    public void StopAllCoroutines()
-    {
-        foreach (var c in EngineHost.coroutines.ToArray()) if (c.owner == this) c.Stop();
-    }
 }
 
 /// <summary>Config assets: never in the scene, no messages.</summary>
@@ -195,8 +168,7 @@ public class Transform : Component, IEnumerable
     internal Vector3 lp, ls = Vector3.one;
     internal Quaternion lr = Quaternion.identity;
 
-    public Transform parent { get => _parent; set => SetParent(value, true); }
-    public int childCount => children.Count;
+    public Transform parent => _parent;
     public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     public void SetParent(Transform p) => SetParent(p, true);
@@ -211,14 +183,6 @@ public class Transform : Component, IEnumerable
         p?.children.Add(this);
         if (worldPositionStays) { position = wp; rotation = wr; ls = p is null ? ws : Div(ws, p.lossyScale); }
         EngineHost.Refresh(go);
-    }
-    /// <summary>Direct child by name, or a path "a/b".</summary>
-    public Transform Find(string path)
-    {
-        Transform t = this;
-        foreach (var part in path.Split('/'))
-            if ((t = t.children.FirstOrDefault(c => c.name == part)) is null) return null;
-        return t;
     }
 
     public Vector3 localPosition { get => lp; set => lp = value; }
@@ -238,23 +202,15 @@ public class Transform : Component, IEnumerable
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     /// <summary>Scales multiply component-wise through the parents.</summary>
     public Vector3 lossyScale => _parent is null ? ls : Vector3.Scale(_parent.lossyScale, ls);
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
+    public Vector3 forward => rotation * Vector3.forward;
 
     static Vector3 Div(Vector3 a, Vector3 b) => new(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
     public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
     public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-    public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(v) : v;
-    public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-    public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-    {
-        var q = Quaternion.Euler(euler);
-        if (relativeTo == Space.Self) lr *= q; else rotation = q * rotation;
-    }
-    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
+    public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += TransformDirection(v);
+    public void Rotate(Vector3 euler, Space relativeTo = Space.Self) => lr *= Quaternion.Euler(euler);
     public void LookAt(Transform target) => LookAt(target.position);
     public void LookAt(Vector3 point)
     {
@@ -273,7 +229,6 @@ public class YieldInstruction { }
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal readonly List<Coroutine> waiters = new List<Coroutine>();
     internal object wait;
@@ -292,18 +247,12 @@ public sealed class WaitForSeconds : YieldInstruction
 public class SerializeField : Attribute { }
 public class HideInInspector : Attribute { }
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-public class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
-public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
 public static class Time
 {
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
     public static float time => (float)EngineHost.gameTime;
-    public static float unscaledTime => (float)EngineHost.realTime;
     public static float realtimeSinceStartup => (float)EngineHost.realTime;
     public static int frameCount { get; internal set; }
     public static float timeScale { get; set; } = 1f;
@@ -311,7 +260,7 @@ public static class Time
 
 public enum KeyCode
 {
-    None = 0, Return = 13, Escape = 27, Space = 32,
+    Return = 13, Escape = 27, Space = 32,
     Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
     A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
@@ -324,8 +273,6 @@ public static class Input
     internal static bool mDown, mHeld, mUp;
     public static Vector3 mousePosition { get; internal set; }
     public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-    public static bool GetKey(KeyCode k) => down.Contains(k);
-    public static bool GetKeyUp(KeyCode k) => false;
     public static bool GetMouseButtonDown(int b) => b == 0 && mDown;
     public static bool GetMouseButton(int b) => b == 0 && mHeld;
     public static bool GetMouseButtonUp(int b) => b == 0 && mUp;
@@ -334,14 +281,12 @@ public static class Input
 
 public static class Debug
 {
-    public static void Log(object message) => Console.WriteLine(message);
-    public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
     public static void LogError(object message) => Console.WriteLine("[Error] " + message);
     public static void LogException(Exception e) => Console.WriteLine("[Exception] " + e);
     public static void DrawLine(Vector3 start, Vector3 end, Color color = default) => Console.WriteLine("[DrawLine] " + start + " -> " + end);
 }
 
-public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16 }
+public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 public static class Application
 {
@@ -349,7 +294,7 @@ public static class Application
 }
 
 /// <summary>
-/// Kept in the text file FilePath (null: memory only), a "key\ttype\tvalue" line each (type i, f
+/// Kept in the text file FilePath (null: memory only), a "key\ttype\tvalue" line each (type i
 /// or s; backslash, tab and line breaks escaped). Loaded lazily, written on every change.
 /// </summary>
 public static class PlayerPrefs
@@ -377,14 +322,9 @@ public static class PlayerPrefs
     static string Get(string key, char type) => Data.TryGetValue(key, out var v) && v[0] == type ? v.Substring(1) : null;
 
     public static void SetInt(string key, int value) => Set(key, "i", value.ToString(CultureInfo.InvariantCulture));
-    public static void SetFloat(string key, float value) => Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture));
     public static void SetString(string key, string value) => Set(key, "s", value ?? "");
     public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-    public static bool HasKey(string key) => Data.ContainsKey(key);
-    public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-    public static void DeleteAll() { Data.Clear(); Save(); }
     public static void Save()
     {
         if (path != null && data != null)
@@ -399,5 +339,4 @@ public class AndroidJavaClass
     public AndroidJavaClass(string className) { this.className = className; }
     public void CallStatic(string methodName, params object[] args) =>
         Console.WriteLine("[AndroidJavaClass] " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
-    public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default; }
 }

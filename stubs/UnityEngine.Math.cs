@@ -10,23 +10,8 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new(0, 0);
-    public static Vector2 one => new(1, 1);
-    public static Vector2 up => new(0, 1);
     public static Vector2 down => new(0, -1);
-    public static Vector2 left => new(-1, 0);
-    public static Vector2 right => new(1, 0);
-    public float magnitude => ((Vector3)this).magnitude;
-    public Vector2 normalized => ((Vector3)this).normalized;
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => Vector3.Lerp(a, b, t);
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (Vector3)a == (Vector3)b;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public override string ToString() => Invariant($"({x:F2}, {y:F2})");
@@ -36,7 +21,6 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
     public static Vector3 zero => new(0, 0, 0);
     public static Vector3 one => new(1, 1, 1);
     public static Vector3 up => new(0, 1, 0);
@@ -49,15 +33,9 @@ public struct Vector3
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-    public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
-    {
-        Vector3 d = target - cur; float m = d.magnitude;
-        return m <= maxDelta || m == 0 ? target : cur + d / m * maxDelta;
-    }
     /// <summary>Mathf.SmoothDamp per axis; dt defaults to Time.deltaTime.</summary>
     public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 vel, float smoothTime, float maxSpeed = float.PositiveInfinity, float dt = -1f)
         => new Vector3(Mathf.SmoothDamp(cur.x, target.x, ref vel.x, smoothTime, maxSpeed, dt),
@@ -65,7 +43,6 @@ public struct Vector3
             Mathf.SmoothDamp(cur.z, target.z, ref vel.z, smoothTime, maxSpeed, dt));
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
@@ -101,7 +78,6 @@ public struct Quaternion
             }
             return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
         }
-        set => this = Euler(value);
     }
     static float Atan(float y, float x) => (float)Math.Atan2(y, x) * Mathf.Rad2Deg;
     static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 359.9999f ? 0 : a; }
@@ -122,19 +98,6 @@ public struct Quaternion
         return q.Norm();
     }
     Quaternion Norm() { float m = (float)Math.Sqrt(Dot(this, this)); return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m); }
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t); if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-        return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Norm();
-    }
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t); float d = Dot(a, b);
-        if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-        if (d > 0.9995f) return Lerp(a, b, t);
-        double th = Math.Acos(d), s = Math.Sin(th); float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
-        return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-    }
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
         a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -145,8 +108,6 @@ public struct Quaternion
         Vector3 u = new Vector3(q.x, q.y, q.z), t = 2f * Vector3.Cross(u, v);
         return v + q.w * t + Vector3.Cross(u, t);
     }
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 }
 
 public struct Color
@@ -154,17 +115,13 @@ public struct Color
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color white => new(1, 1, 1);
-    public static Color black => new(0, 0, 0);
     public static Color red => new(1, 0, 0);
     public static Color green => new(0, 1, 0);
     public static Color yellow => new(1, 0.92156863f, 0.015686275f);
-    public static Color clear => new(0, 0, 0, 0);
     public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
     public static Color operator +(Color x, Color y) => new(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
     public static Color operator -(Color x, Color y) => new(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
     public static Color operator *(Color x, float d) => new(x.r * d, x.g * d, x.b * d, x.a * d);
-    public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-5f;
-    public static bool operator !=(Color x, Color y) => !(x == y);
     public override string ToString() => Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 }
 
@@ -180,23 +137,12 @@ public static class Mathf
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
     public static float Abs(float v) => Math.Abs(v);
-    public static int Abs(int v) => Math.Abs(v);
-    public static float Sign(float v) => v >= 0 ? 1f : -1f;
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-    public static float Repeat(float t, float len) => Clamp(t - (float)Math.Floor(t / len) * len, 0, len);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
     /// <summary>Unity's critically damped spring; dt defaults to Time.deltaTime.</summary>
     public static float SmoothDamp(float cur, float target, ref float vel, float smoothTime, float maxSpeed = float.PositiveInfinity, float dt = -1f)
     {

@@ -36,7 +36,6 @@ public class Camera : Behaviour
     }
 }
 
-public class Texture : Object { }
 public class Sprite : Object { }
 public class Mesh : Object { }
 public class MeshFilter : Component { public Mesh mesh; }
@@ -47,13 +46,12 @@ public class Material : Object
     Dictionary<string, Color> colors = new Dictionary<string, Color>();
     Dictionary<string, float> floats = new Dictionary<string, float>();
     HashSet<string> keywords = new HashSet<string>();
-    public Texture mainTexture;
     public Vector2 mainTextureOffset;
 
     public Material(string name) { _name = name; }
     public Material(Material source)
     {
-        _name = source.name; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset;
+        _name = source.name; mainTextureOffset = source.mainTextureOffset;
         colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats);
         keywords = new HashSet<string>(source.keywords);
     }
@@ -63,29 +61,25 @@ public class Material : Object
     public float GetFloat(string prop) => floats.TryGetValue(prop, out var f) ? f : 0f;
     public void SetFloat(string prop, float f) => floats[prop] = f;
     public void EnableKeyword(string k) => keywords.Add(k);
-    public void DisableKeyword(string k) => keywords.Remove(k);
     public bool IsKeywordEnabled(string k) => keywords.Contains(k);
 }
 
 public static class RenderSettings
 {
-    public static bool fog { get; set; }
     public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f);
 }
 
 /// <summary>material gives this renderer its own copy of the shared material on first use, as in Unity.</summary>
 public class Renderer : Component
 {
-    public bool enabled = true;
     Material shared;
     [NonSerialized] bool own;
-    public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
+    public Material sharedMaterial => shared;
     public Material material
     {
         get { if (!own && shared != null) shared = new Material(shared) { name = shared.name + " (Instance)" }; own = true; return shared; }
         set { shared = value; own = true; }
     }
-    public Material[] materials { get => shared == null ? new Material[0] : new[] { material }; set => material = value.Length > 0 ? value[0] : null; }
 }
 public class MeshRenderer : Renderer { }
 public class TrailRenderer : Renderer { }
@@ -93,7 +87,6 @@ public class TrailRenderer : Renderer { }
 public class TextMesh : Component
 {
     public string text = "";
-    public Color color = Color.white;
 }
 
 public class Canvas : Behaviour { public Camera worldCamera; }
@@ -101,34 +94,25 @@ public class Canvas : Behaviour { public Camera worldCamera; }
 public class ParticleSystem : Component
 {
     public float time;
-    public bool isPlaying { get; private set; }
-    public void Play(bool withChildren = true) => isPlaying = true;
-    public void Stop(bool withChildren = true) { isPlaying = false; time = 0; }
-    /// <summary>Advances (or restarts at) t and leaves the system paused, as in Unity.</summary>
-    public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
-    {
-        time = restart ? t : time + t;
-        isPlaying = false;
-    }
+    /// <summary>Advances (or restarts at) t, as in Unity.</summary>
+    public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) => time = restart ? t : time + t;
 }
 
 public class AnimationClip : Object { public float length { get; set; } }
 public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips = new AnimationClip[0]; }
 
-/// <summary>Play and CrossFade record the state in CurrentState; parameters are kept.</summary>
+/// <summary>Play and CrossFade record the state in CurrentState; SetFloat keeps nothing (nothing reads it back).</summary>
 public class Animator : Behaviour
 {
     public RuntimeAnimatorController runtimeAnimatorController;
     public float speed = 1f;
-    [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
     public string CurrentState { get; private set; }
     public float CurrentNormalizedTime { get; private set; }
     public bool IsInPlayback { get; private set; }
     public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { CurrentState = stateName; CurrentNormalizedTime = normalizedTime; }
     public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
     public void StartPlayback() => IsInPlayback = true;
-    public void SetFloat(string name, float v) => floats[name] = v;
-    public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+    public void SetFloat(string name, float v) { }
 }
 
 public class AudioClip : Object { public float length { get; set; } }
@@ -149,15 +133,13 @@ public class AudioSource : Behaviour
         playing = true; startedAt = EngineHost.realTime + delay;
     }
     public void PlayOneShot(AudioClip c, float volumeScale = 1f) => Console.WriteLine("[Audio] play " + (c ? c.name : "(none)") + " (one shot)");
-    public void Stop() => playing = false;
 }
 
-public class Collider : Component { public bool enabled = true, isTrigger; }
-public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
+public class Collider : Component { public bool isTrigger; }
+public class BoxCollider : Collider { }
 
 public static class Gizmos
 {
     public static Color color { get; set; }
     public static void DrawWireCube(Vector3 center, Vector3 size) { }
-    public static void DrawLine(Vector3 from, Vector3 to) { }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 }
@@ -21,7 +20,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         /// <summary>A Graphic always has a RectTransform: the Transform becomes one on first use.</summary>
         public RectTransform rectTransform => gameObject.AddComponent<RectTransform>();
     }
@@ -52,7 +50,6 @@ namespace UnityEngine.EventSystems
     /// <summary>Takes a null EventSystem (the host makes these for clicks).</summary>
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
     public interface IEventSystemHandler { }
