@@ -25,6 +25,18 @@ public static class Game
         Host.Frames(frames);
     }
 
+    /// <summary>A prefs file holding the given saved values, as an earlier run would have left it.</summary>
+    public static string Saved(params (string key, object value)[] values)
+    {
+        PlayerPrefs.FilePath = Path.GetTempFileName();
+        foreach (var (key, value) in values)
+            if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
+        return PlayerPrefs.FilePath;
+    }
+
+    /// <summary>A start from saved data whose highest (and so current) level is the given one.</summary>
+    public static void StartAt(int level) => Start(prefs: Saved(("Key_RunAndShooting_HeightestLevel", level)));
+
     /// <summary>Runs command lines through the host and returns what they print.</summary>
     public static string Run(params string[] lines) => string.Join("\n", lines.Select(Host.Run).Where(s => s.Length > 0));
 

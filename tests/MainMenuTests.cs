@@ -13,15 +13,6 @@ public class MainMenuTests
     static void Play(bool win) => Game.Run("click MainWindow Btn_OnStartGameClick", "frames 60",
         win ? "key E" : "click SceneControl GameOver 0", "frames 100", "click ResultDlg", "frames 2");
 
-    /// <summary>A prefs file holding the given saved values, as an earlier run would have left it.</summary>
-    static string Saved(params (string key, object value)[] values)
-    {
-        PlayerPrefs.FilePath = Path.GetTempFileName();
-        foreach (var (key, value) in values)
-            if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
-        return PlayerPrefs.FilePath;
-    }
-
     /// <summary>Moves a saved start time back by the given seconds (the time the program was closed).</summary>
     static void Earlier(string prefs, string key, int seconds)
     {
@@ -34,7 +25,7 @@ public class MainMenuTests
     [Fact]
     public void StaminaCountsDownAndComesBackAlsoForTimeWhileClosed()
     {
-        string prefs = Saved();
+        string prefs = Game.Saved();
         Game.Start(prefs: prefs);
         Play(win: false);
         string shown = Game.Show();
@@ -87,7 +78,7 @@ public class MainMenuTests
     [Fact]
     public void GiftBoxVideoOpensTheGiftAndStartsTheCountdown()
     {
-        string prefs = Saved();
+        string prefs = Game.Saved();
         Game.Start(prefs: prefs);
         MainWindow main = MainWindow.Instance;
         Assert.Contains("giftTimeText: 开启礼盒", Game.Show());
@@ -119,7 +110,7 @@ public class MainMenuTests
     [Fact]
     public void GunPanelSwapsPanelsAndShowsItsGuideOnce()
     {
-        string prefs = Saved();
+        string prefs = Game.Saved();
         Game.Start(prefs: prefs);
         Game.Run("key F2");
         Play(win: true);
@@ -142,21 +133,21 @@ public class MainMenuTests
     [Fact]
     public void GunMarkerShowsWhileAnOwnedGunBelowFullLevelIsAffordable()
     {
-        Game.Start(prefs: Saved(("Key_RunAndShooting_Gold", 99)));
+        Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 99)));
         Assert.False(Go("GunFind").activeSelf);
-        Game.Start(prefs: Saved(("Key_RunAndShooting_Gold", 100)));
+        Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 100)));
         Assert.True(Go("GunFind").activeSelf);
         Game.Run("key F2");
         Play(win: true); // just passed while the highest level is 1: hidden
         Assert.False(Go("GunFind").activeSelf);
-        Game.Start(prefs: Saved(("Key_RunAndShooting_Gold", 10000), ("Key_Skin_GunMode_Status", "1:1,6;")));
+        Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 10000), ("Key_Skin_GunMode_Status", "1:1,6;")));
         Assert.False(Go("GunFind").activeSelf);
     }
 
     [Fact]
     public void TaskMarkerFollowsTheTaskStatus()
     {
-        Game.Start(prefs: Saved(("Key_RunAndShooting_HeightestLevel", 1)));
+        Game.Start(prefs: Game.Saved(("Key_RunAndShooting_HeightestLevel", 1)));
         Assert.False(Go("TaskFind").activeSelf);
         Play(win: true); // task 1: pass a level
         Assert.True(TaskMgr.Instance.GetCurTaskStatue());
@@ -189,7 +180,7 @@ public class MainMenuTests
     [Fact]
     public void GunTrialDialogNeedsANextGunButUsesUpTheFailuresAnyway()
     {
-        Game.Start(prefs: Saved(("Key_Skin_GunMode_Status", "1:1,1;2,1;3,1;4,1;5,1;6,1;7,1;")));
+        Game.Start(prefs: Game.Saved(("Key_Skin_GunMode_Status", "1:1,1;2,1;3,1;4,1;5,1;6,1;7,1;")));
         Play(win: false);
         Play(win: false);
         Assert.DoesNotContain("GunTrialDlg", Game.Show());
@@ -200,7 +191,7 @@ public class MainMenuTests
     /// opens the victory video dialog.</summary>
     static VictoryVedioDlg ThreeWins(params (string, object)[] saved)
     {
-        Game.Start(prefs: Saved(saved.Append(("Key_RunAndShooting_HeightestLevel", 13)).ToArray()));
+        Game.Start(prefs: Game.Saved(saved.Append(("Key_RunAndShooting_HeightestLevel", 13)).ToArray()));
         for (int i = 0; i < 3; i++) Play(win: true);
         return Go("VictoryVedioDlg").GetComponent<VictoryVedioDlg>();
     }
@@ -243,7 +234,7 @@ public class MainMenuTests
     [Fact]
     public void UpgradesComeFromTheGrowthTablesAndSurviveARestart()
     {
-        string prefs = Saved();
+        string prefs = Game.Saved();
         Game.Start(prefs: prefs);
         PlayerDataMgr d = PlayerDataMgr.Instance;
         Assert.Equal((1.0f, 10, 100), (d.GetCurShootSpeed(), d.GetCurShootPercent(), d.GetLevelUpShootSpeedNeedCoin()));
@@ -285,7 +276,7 @@ public class MainMenuTests
     [Fact]
     public void CoinsFollowKeyF2AndFlyingIconsReachTheirTarget()
     {
-        string prefs = Saved();
+        string prefs = Game.Saved();
         Game.Start(prefs: prefs);
         Game.Run("key F2");
         Assert.Contains("coinT: 10000", Game.Show());

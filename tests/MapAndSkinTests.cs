@@ -5,14 +5,6 @@ using Xunit;
 
 public class MapAndSkinTests
 {
-    /// <summary>A saved game whose highest (and so current) level is the given one.</summary>
-    static string Saved(int heightest)
-    {
-        PlayerPrefs.FilePath = Path.GetTempFileName();
-        PlayerPrefs.SetInt("Key_RunAndShooting_HeightestLevel", heightest);
-        return PlayerPrefs.FilePath;
-    }
-
     static LevelEventClick Marker(int level) => MapBehaviour.Instance.levelEvents[level];
     static string Mat(LevelEventClick m) => m.mode.GetComponent<MeshRenderer>().material.name;
     static bool Active(string name) => EngineHost.FindInScene(name).activeInHierarchy;
@@ -43,7 +35,7 @@ public class MapAndSkinTests
     [Fact]
     public void MapButtonShowsTheMapOnTheMapCameraThatFollowsAndCloseReturns()
     {
-        Game.Start(prefs: Saved(12));
+        Game.StartAt(12);
         string printed = Game.Output(() => Game.Run("click Btn_Map", "frames 60"));
         Assert.Contains("[Audio] play Button", printed);
         Assert.True(Active("MapPanel"));
@@ -89,7 +81,7 @@ public class MapAndSkinTests
     [Fact]
     public void MarkersShowLockedUnlockedCurrentBonusAndBossLevels()
     {
-        Game.Start(prefs: Saved(12));
+        Game.StartAt(12);
         Game.Run("click Btn_Map", "frames 1");
         LevelEventClick cur = Marker(12), open = Marker(11), locked = Marker(13);
         Assert.Equal("Level_Current", Mat(cur));
@@ -117,7 +109,7 @@ public class MapAndSkinTests
     [Fact]
     public void DraggingMovesAlongTheRouteAndReleasePullsBackInsideTheMargin()
     {
-        Game.Start(prefs: Saved(12));
+        Game.StartAt(12);
         Game.Run("click Btn_Map", "frames 1");
         int start = MapBehaviour.Instance.GetCurRouteId(12), last = MapBehaviour.Instance.routePoints.Count - 1;
         Vector3 offset = MapCameraFollow.Instance.camTarget - MapBehaviour.Instance.routePoints[start].position;
@@ -141,7 +133,7 @@ public class MapAndSkinTests
     [Fact]
     public void PickingAnUnlockedLevelSetsItRebuildsTheRoadAndReturnsHome()
     {
-        Game.Start(prefs: Saved(12));
+        Game.StartAt(12);
         Assert.Equal("Road_3(Clone)", Road());
         Game.Run("click Btn_Map", "frames 1");
         string printed = Game.Output(() => Game.Run("click Level_11", "click Level_9", "frames 1"));
@@ -162,7 +154,7 @@ public class MapAndSkinTests
     [Fact]
     public void LockedCurrentAndPassedSpecialMarkersDoNothingButTheHighestSpecialOneIsPicked()
     {
-        Game.Start(prefs: Saved(10));
+        Game.StartAt(10);
         Game.Run("click Btn_Map", "frames 1");
         string printed = Game.Output(() => Game.Run("click Level_11", "click Level_10", "click Level_5", "frames 20"));
         Assert.DoesNotContain("[Audio]", printed);

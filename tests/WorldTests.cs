@@ -12,14 +12,6 @@ public class WorldTests
 {
     static string S(object v) => v.ToString();
 
-    /// <summary>A start from saved data with that highest level (level 1 is a normal road).</summary>
-    static void StartAtLevel(int level)
-    {
-        PlayerPrefs.FilePath = Path.GetTempFileName();
-        PlayerPrefs.SetInt("Key_RunAndShooting_HeightestLevel", level);
-        Game.Start(prefs: PlayerPrefs.FilePath);
-    }
-
     static List<GameObject> Named(string name) => EngineHost.SceneObjects.Where(g => g && g.name == name).ToList();
 
     [Fact]
@@ -299,7 +291,7 @@ public class WorldTests
     [Fact]
     public void OnANormalRoadTheCubeRisesTheBallScrollsTheSpinnerTurnsAndEachClimbEndResetsTheCamera()
     {
-        StartAtLevel(1);
+        Game.StartAt(1); // level 1 is a normal road
         Transform cube = Host.Find("RaisedCube").transform, spinner = Host.Find("Spinner").transform;
         Material ball = Host.Find("ArrowBall").GetComponent<MaterialMovement>().arrowBallMaterial;
         float y = ball.mainTextureOffset.y;
