@@ -44,7 +44,7 @@ public static class Host
                 case "key":
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
                     return Frames(1);
-                case "click": return Click(Find(a[1]), a.Length > 2 ? a[2] : null, Rest(a, 3));
+                case "click": return Click(Find(a[1], activeOnly: true), a.Length > 2 ? a[2] : null, Rest(a, 3));
                 case "send":
                     string arg = Rest(a, 3);
                     if (arg == null) Find(a[1]).SendMessage(a[2]);
@@ -90,12 +90,13 @@ public static class Host
         return sb.ToString().TrimEnd();
     }
 
-    /// <summary>The live scene object of that name, active ones first.</summary>
-    public static GameObject Find(string name)
+    /// <summary>The live scene object of that name, active ones first; with activeOnly (a click: a
+    /// player presses only what is shown) an active one or none.</summary>
+    public static GameObject Find(string name, bool activeOnly = false)
     {
         GameObject go = EngineHost.SceneObjects.FirstOrDefault(g => g && g.name == name && g.activeInHierarchy)
-            ?? EngineHost.FindInScene(name);
-        if (go == null) throw new ArgumentException("no object named " + name);
+            ?? (activeOnly ? null : EngineHost.FindInScene(name));
+        if (go == null) throw new ArgumentException((activeOnly ? "no active object named " : "no object named ") + name);
         return go;
     }
 

@@ -71,8 +71,8 @@ public static partial class SceneBuilder
         m.dailyBar = Fill("dailyBar", m.dailyRacePanel.transform);
         GameObject gun = Btn("Btn_Gun", t, m.Btn_OnGunClick), task = Btn("Btn_Task", t, m.Btn_OnTaskDlgClick);
         m.guideHideArray = new[] { gun, Btn("Btn_Map", t, m.Btn_OnMapClick), task };
-        m.findGo = Panel("GunFind", gun.transform);
-        m.taskFindGo = Panel("TaskFind", task.transform);
+        m.findGo = Txt("GunFind", gun.transform, "!").gameObject;
+        m.taskFindGo = Txt("TaskFind", task.transform, "!").gameObject;
         GameObject gift = Btn("Btn_Gift", t, m.Btn_OnGiftClick);
         m.vedioButton = gift.AddComponent<VedioButtonAnimation>();
         m.boxEffectGo = Panel("BoxEffect", gift.transform, true, typeof(ParticleSystem), typeof(ParticaleAnimator));
@@ -110,8 +110,7 @@ public static partial class SceneBuilder
     }
 
     /// <summary>Dialogs with scripts get them, and a click closes them through their exit method; the
-    /// others are plain panels a click closes. The result dialog's click counts the win or the
-    /// failure (SceneControl.VictoryNumber/FailureNumber) and goes home.</summary>
+    /// others are plain panels a click closes.</summary>
     static GameObject Dialog(UIDlgId id, Transform ui)
     {
         GameObject g = Panel(id.ToString(), ui, false);
@@ -134,14 +133,7 @@ public static partial class SceneBuilder
                 close = win.Btn_OnExitClick;
                 break;
             case UIDlgId.ResultDlg:
-                close = () =>
-                {
-                    SceneControl sc = SceneControl.Instance;
-                    if (sc.IsCompleteStage) sc.VictoryNumber++;
-                    else sc.FailureNumber++;
-                    g.SetActive(false);
-                    sc.GoBackHomeWindow();
-                };
+                close = g.AddComponent<ResultDlg>().Btn_OnExitClick;
                 break;
         }
         g.AddComponent<Button>().onClick.AddListener(close);

@@ -105,14 +105,14 @@ public class GiftMgr : IUpdate
             int timeInt = (int)timeSpan.TotalSeconds;
 
             // The end depends on wall-clock time since the start, so it also runs while the app is
-            // closed. countDown only holds the displayed remainder.
+            // closed. countDown only holds the displayed remainder, read from the same clock.
             if (timeInt >= timeStep)
             {
                 //倒计时结束
                 isCountDown = false;
             }
 
-            countDown -= Time.deltaTime;
+            countDown = timeStep - (float)timeSpan.TotalSeconds;
         }
     }
 

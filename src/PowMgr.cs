@@ -175,22 +175,12 @@ public class PowMgr : IUpdate
                 int resultpow = timeInt / timeStep;
                 // Countdown refills stop at the maximum.
                 AddPow(resultpow);
-                //started
-                startTime = nowData;
-
-                // A remainder above 5 s goes into the displayed countdown (e.g. 10). Otherwise the
-                // display resets to 120.
-                if (timeInt % timeStep > 5)
-                {
-                    countDown = timeInt% timeStep;
-                }
-                else
-                {
-                    countDown = EnergyRecoveryStep;
-                } 
+                //started: the remainder (e.g. 10 s) already counts toward the next point
+                startTime = nowData.AddSeconds(-(timeInt % timeStep));
             }
 
-            countDown -= Time.deltaTime;
+            // The time to the next point, read from the same clock as the refill.
+            countDown = timeStep - (float)(nowData - startTime).TotalSeconds;
         }
     }
 

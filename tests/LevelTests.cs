@@ -247,6 +247,36 @@ public class LevelTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void ResultDialogPaysTheKillGoldCountsTheOutcomeAndGoesHome()
+    {
+        Game.Start(); // the guide road: 5 gold a kill
+        Play(0.5f);
+        Game.Run("click SceneControl AddKillNum", "click SceneControl AddKillNum", "key E");
+        Game.Seconds(1.6f);
+        AvatarControl result = UIShowModeSys.Instance.resultMode.GetComponent<AvatarControl>();
+        Assert.Equal("Victory", result.anim.CurrentState);
+        string printed = Game.Output(() => GoHome());
+        Assert.Contains("[Audio] play ShootGold", printed);
+        Assert.Equal(10, EngineHost.SceneObjects.Count(g => g && g.name == "CoinItem(Clone)"));
+        Assert.Contains("coinT: 10", Game.Show());
+        Assert.Equal((1, 0), (SceneControl.Instance.VictoryNumber, SceneControl.Instance.FailureNumber));
+
+        // A lost level pays its kills too and counts a failure; with no kills nothing flies.
+        Play(0.5f);
+        Game.Run("click SceneControl AddKillNum", "click SceneControl GameOver 0");
+        Game.Seconds(1.6f);
+        Assert.Equal("Failure", UIShowModeSys.Instance.resultMode.GetComponent<AvatarControl>().anim.CurrentState);
+        Assert.Contains("coinT: 15", GoHome());
+        Assert.Equal((1, 1), (SceneControl.Instance.VictoryNumber, SceneControl.Instance.FailureNumber));
+        Play(0.5f);
+        Game.Run("click SceneControl GameOver 0");
+        Game.Seconds(1.6f);
+        Assert.DoesNotContain("ShootGold", Game.Output(() => GoHome()));
+        Assert.Contains("coinT: 15", Game.Show());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     static void WaitForBoss()
     {
         for (int i = 0; i < 300 && !Boss.Instance; i++) Game.Frames(1);

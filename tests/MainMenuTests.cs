@@ -22,6 +22,20 @@ public class MainMenuTests
 
     static GameObject Go(string name) => Host.Find(name);
 
+    /// <summary>Runs frames for up to 3 s of real time (the countdowns follow the clock) until `show`
+    /// has the line; no countdown on the way reads below 00:00.</summary>
+    static void RealTimeUntil(string line)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!Game.Show().Contains(line) && clock.ElapsedMilliseconds < 3000)
+        {
+            Game.Frames(1);
+            Assert.DoesNotContain(":-", Game.Show());
+            System.Threading.Thread.Sleep(20);
+        }
+        Assert.Contains(line, Game.Show());
+    }
+
     [Fact]
     public void StaminaCountsDownAndComesBackAlsoForTimeWhileClosed()
     {
@@ -30,16 +44,23 @@ public class MainMenuTests
         Play(win: false);
         string shown = Game.Show();
         Assert.Contains("powNum: 17", shown);
-        Assert.Matches("timeText: 01:5[3-5]", shown);
-        Game.Seconds(10);
-        Assert.Matches("timeText: 01:4[3-5]", Game.Show());
+        Assert.Matches("timeText: (01:59|02:00)", shown);
 
-        // 250 s closed: two points back, the 10 s over shown as the countdown.
-        Earlier(prefs, "PowStartTime", 250);
+        // 60 s closed: about a minute to the next point.
+        Earlier(prefs, "PowStartTime", 60);
+        Game.Start(prefs: prefs);
+        Assert.Matches("timeText: 00:(59|60)", Game.Show());
+
+        // 250 s closed: two points back, the 10 s over count toward the next one, which comes at 00:00.
+        Earlier(prefs, "PowStartTime", 190);
         Game.Start(prefs: prefs);
         shown = Game.Show();
         Assert.Contains("powNum: 19", shown);
-        Assert.Matches("timeText: 00:(09|1[0-2])", shown);
+        Assert.Matches("timeText: 01:(49|50)", shown);
+        Earlier(prefs, "PowStartTime", 109);
+        Game.Start(prefs: prefs);
+        Assert.Contains("timeText: 00:00", Game.Show());
+        RealTimeUntil("powNum: 20");
 
         // Long closed: refills stop at 20 and the countdown ends.
         Earlier(prefs, "PowStartTime", 3600);
@@ -98,12 +119,16 @@ public class MainMenuTests
         Assert.Equal("2,1;", PlayerPrefs.GetString("Key_RunAndShooting_TaskProgress"));
 
         Assert.Equal("", Game.Output(() => Game.Run("click GiftDlg", "click Btn_Gift", "frames 30")));
-        Assert.Contains("giftTimeText: 01:18", Game.Show());
+        Assert.Contains("giftTimeText: 01:1", Game.Show());
 
-        // 80 s later (here: while closed) the box is ready again.
-        Earlier(prefs, "keyGiftLastTime", 80);
+        // Closed 30 s: what is left of the 80 s; at 79 s it runs out at 00:00 and the box is ready again.
+        Earlier(prefs, "keyGiftLastTime", 30);
         Game.Start(prefs: prefs);
-        Assert.Contains("giftTimeText: 开启礼盒", Game.Show());
+        Assert.Matches("giftTimeText: 00:(49|50)", Game.Show());
+        Earlier(prefs, "keyGiftLastTime", 49);
+        Game.Start(prefs: prefs);
+        Assert.Contains("giftTimeText: 00:00", Game.Show());
+        RealTimeUntil("giftTimeText: 开启礼盒");
         Assert.True(MainWindow.Instance.boxEffectGo.activeSelf && MainWindow.Instance.vedioButton.enabled);
     }
 
@@ -135,6 +160,8 @@ public class MainMenuTests
     {
         Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 99)));
         Assert.False(Go("GunFind").activeSelf);
+        Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 100), ("Key_RunAndShooting_HeightestLevel", 2)));
+        Assert.Contains("GunFind: !", Game.Show());
         Game.Start(prefs: Game.Saved(("Key_RunAndShooting_Gold", 100)));
         Assert.True(Go("GunFind").activeSelf);
         Game.Run("key F2");
@@ -148,10 +175,10 @@ public class MainMenuTests
     public void TaskMarkerFollowsTheTaskStatus()
     {
         Game.Start(prefs: Game.Saved(("Key_RunAndShooting_HeightestLevel", 1)));
-        Assert.False(Go("TaskFind").activeSelf);
+        Assert.DoesNotContain("TaskFind", Game.Show());
         Play(win: true); // task 1: pass a level
         Assert.True(TaskMgr.Instance.GetCurTaskStatue());
-        Assert.True(Go("TaskFind").activeSelf);
+        Assert.Contains("TaskFind: !", Game.Show());
     }
 
     [Fact]
@@ -174,6 +201,11 @@ public class MainMenuTests
         Assert.Contains("window: PlayWindow", shown);
         Assert.DoesNotContain("GunTrialDlg", shown);
         Assert.Equal("Gun_2(Clone)", SkinSys.Instance.gunModeL.name);
+
+        // The result dialog ends the trial: the saved gun is in the player's hands again.
+        Game.Run("frames 60", "click SceneControl GameOver 0", "frames 100", "click ResultDlg", "frames 2");
+        Assert.Equal(1, SkinMgr.Instance.GetGunModeIndex);
+        Assert.Equal("Gun_1(Clone)", SkinSys.Instance.gunModeL.name);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -21,5 +21,18 @@ public class StartTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void ClickPressesOnlyWhatIsShown()
+    {
+        Game.Start(); // the guide road hides the gun button
+        Assert.Equal("error: click: ArgumentException: no active object named Btn_Gun", Game.Run("click Btn_Gun"));
+        Assert.False(EngineHost.FindInScene("GunPanel").activeSelf);
+
+        Game.Run("click MainWindow Btn_OnStartGameClick", "frames 10");
+        Assert.Equal("error: click: ArgumentException: no active object named ResultDlg", Game.Run("click ResultDlg"));
+        Assert.Contains("window: PlayWindow", Game.Show());
+        Assert.True(GameMgr.Instance.isPlaying);
+    }
+
     static bool GameObjectActive(string name) => EngineHost.FindInScene(name).activeSelf;
 }
