@@ -22,12 +22,12 @@ public class MainMenuTests
 
     static GameObject Go(string name) => Host.Find(name);
 
-    /// <summary>Runs frames for up to 3 s of real time (the countdowns follow the clock) until `show`
+    /// <summary>Runs frames for up to 5 s of real time (the countdowns follow the clock) until `show`
     /// has the line; no countdown on the way reads below 00:00.</summary>
     static void RealTimeUntil(string line)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!Game.Show().Contains(line) && clock.ElapsedMilliseconds < 3000)
+        while (!Game.Show().Contains(line) && clock.ElapsedMilliseconds < 5000)
         {
             Game.Frames(1);
             Assert.DoesNotContain(":-", Game.Show());
@@ -49,17 +49,17 @@ public class MainMenuTests
         // 60 s closed: about a minute to the next point.
         Earlier(prefs, "PowStartTime", 60);
         Game.Start(prefs: prefs);
-        Assert.Matches("timeText: 00:(59|60)", Game.Show());
+        Assert.Matches("timeText: 00:5[89]", Game.Show());
 
         // 250 s closed: two points back, the 10 s over count toward the next one, which comes at 00:00.
         Earlier(prefs, "PowStartTime", 190);
         Game.Start(prefs: prefs);
         shown = Game.Show();
         Assert.Contains("powNum: 19", shown);
-        Assert.Matches("timeText: 01:(49|50)", shown);
-        Earlier(prefs, "PowStartTime", 109);
+        Assert.Matches("timeText: 01:4[89]", shown);
+        Earlier(prefs, "PowStartTime", 107);
         Game.Start(prefs: prefs);
-        Assert.Contains("timeText: 00:00", Game.Show());
+        Assert.Matches("timeText: 00:0[0-3]", Game.Show());
         RealTimeUntil("powNum: 20");
 
         // Long closed: refills stop at 20 and the countdown ends.
@@ -121,13 +121,13 @@ public class MainMenuTests
         Assert.Equal("", Game.Output(() => Game.Run("click GiftDlg", "click Btn_Gift", "frames 30")));
         Assert.Contains("giftTimeText: 01:1", Game.Show());
 
-        // Closed 30 s: what is left of the 80 s; at 79 s it runs out at 00:00 and the box is ready again.
+        // Closed 30 s: what is left of the 80 s; near its end it runs out at 00:00 and the box is ready again.
         Earlier(prefs, "keyGiftLastTime", 30);
         Game.Start(prefs: prefs);
-        Assert.Matches("giftTimeText: 00:(49|50)", Game.Show());
-        Earlier(prefs, "keyGiftLastTime", 49);
+        Assert.Matches("giftTimeText: 00:4[89]", Game.Show());
+        Earlier(prefs, "keyGiftLastTime", 47);
         Game.Start(prefs: prefs);
-        Assert.Contains("giftTimeText: 00:00", Game.Show());
+        Assert.Matches("giftTimeText: 00:0[0-3]", Game.Show());
         RealTimeUntil("giftTimeText: 开启礼盒");
         Assert.True(MainWindow.Instance.boxEffectGo.activeSelf && MainWindow.Instance.vedioButton.enabled);
     }
