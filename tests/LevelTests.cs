@@ -254,8 +254,7 @@ public class LevelTests
         Play(0.5f);
         Game.Run("click SceneControl AddKillNum", "click SceneControl AddKillNum", "key E");
         Game.Seconds(1.6f);
-        AvatarControl result = UIShowModeSys.Instance.resultMode.GetComponent<AvatarControl>();
-        Assert.Equal("Victory", result.anim.CurrentState);
+        Assert.Equal("Victory", UIShowModeSys.Instance.resultMode.GetComponent<AvatarControl>().anim.CurrentState);
         string printed = Game.Output(() => GoHome());
         Assert.Contains("[Audio] play ShootGold", printed);
         Assert.Equal(10, EngineHost.SceneObjects.Count(g => g && g.name == "CoinItem(Clone)"));

@@ -26,7 +26,7 @@ public class StartTests
     {
         Game.Start(); // the guide road hides the gun button
         Assert.Equal("error: click: ArgumentException: no active object named Btn_Gun", Game.Run("click Btn_Gun"));
-        Assert.False(EngineHost.FindInScene("GunPanel").activeSelf);
+        Assert.False(GameObjectActive("GunPanel"));
 
         Game.Run("click MainWindow Btn_OnStartGameClick", "frames 10");
         Assert.Equal("error: click: ArgumentException: no active object named ResultDlg", Game.Run("click ResultDlg"));
