@@ -54,13 +54,13 @@ public class MapCameraFollow : MonoBehaviour {
         {
             float mouseEnd_Y = Input.mousePosition.y;
             float subtractRoute_y = mouseEnd_Y - mouseBegin_Y;
-            // The start point is reset every frame, so the delta is per frame. Dragging up moves
-            // backward along the route: speed 0.1 and 30 px gives -3 points. Per-frame moves under
-            // 1/speed pixels truncate to 0.
-            mouseBegin_Y = mouseEnd_Y;
+            // Dragging up moves backward along the route: speed 0.1 and 30 px gives -3 points. The
+            // start point moves on only by the whole points taken, so a slow drag adds up.
+            int addId = (int)(-subtractRoute_y * speed);
+            mouseBegin_Y -= addId / speed;
 
 
-            SetCameraTargetVec((int)(-subtractRoute_y * speed));
+            SetCameraTargetVec(addId);
         }
         if (Input.GetMouseButtonUp(0))
         {

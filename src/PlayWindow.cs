@@ -265,6 +265,7 @@ public class PlayWindow : MonoBehaviour
 	public void Btn_OnCancelClick()
 	{
 		//关闭弹窗，失败
+		StopCoroutine(countDownCorotinue);
 		GoToResultDlg();
 	}
 

@@ -208,11 +208,11 @@ public class ScenerySys : MonoBehaviour
         while (parentTrans.localPosition.y > -(ralative_Y-1))
         {
           curTime += Time.deltaTime;
-          parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.down * ralative_Y, curTime/ totalTime);
+          parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.down * ralative_Y + Vector3.forward * parentTrans.localPosition.z, curTime/ totalTime);
             scenery_d_trans.position = Vector3.Lerp(scenery_d_trans.position, scenery_d_pos2, curTime / totalTime);
             yield return null;
         }
-        parentTrans.localPosition = Vector3.down * ralative_Y;
+        parentTrans.localPosition = Vector3.down * ralative_Y + Vector3.forward * parentTrans.localPosition.z;
     }
 
     IEnumerator Step_2()
@@ -223,11 +223,11 @@ public class ScenerySys : MonoBehaviour
         while (parentTrans.localPosition.y < -1)
         {
             curTime += Time.deltaTime;
-            parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.zero, curTime / totalTime);
+            parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.forward * parentTrans.localPosition.z, curTime / totalTime);
             scenery_d_trans.position = Vector3.Lerp(scenery_d_trans.position, scenery_d_pos1, curTime / totalTime);
             yield return null;
         }
-        parentTrans.localPosition = Vector3.zero;
+        parentTrans.localPosition = Vector3.forward * parentTrans.localPosition.z;
         scenery_d_trans.position = scenery_d_pos1;
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One stage row with columns 0 to 10 in fixed order.
+/// One stage row with columns 0 to 11 in fixed order.
 /// </summary>
 [Serializable]
 public class StageInfo
@@ -41,7 +41,7 @@ public class StageInfo
         info.desc = list[3];
         info.killNum = int.Parse(list[4]);
         info.monsterHp = int.Parse(list[5]);
-        info.mapType = (MapType)int.Parse(list[5]);
+        info.mapType = (MapType)int.Parse(list[11]);
         // A value of "-1" means no boss attack ids, and the list then stays at its default.
         if (list[6] != "-1")
         {
@@ -166,9 +166,9 @@ public class StageConfig : AbstractConfig
             this.initDict();
         }
 
-        foreach (KeyValuePair<RoadType, List<StageInfo>> pair in this._dicDailyRoad)
+        foreach (StageInfo info in this._dic.Values)
         {
-            if (pair.Key == RoadType.normal)
+            if (info.roadType == RoadType.normal)
             {
                 id += 1;
                 Debug.LogError(id);

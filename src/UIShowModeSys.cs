@@ -221,6 +221,12 @@ public class UIShowModeSys : MonoBehaviour
     /// </summary>
     private void SetPlayerModeAction()
     {
+        // A swap still running ends at once, and its incoming model becomes the outgoing one.
+        if (newMode != null)
+        {
+            StopAllCoroutines();
+            playerMode = newMode;
+        }
         // Must run before the new model is built. Building it destroys gunModeL, gunModeR and the
         // trails, so copies are put on the outgoing model to keep it dressed while it animates
         // out.

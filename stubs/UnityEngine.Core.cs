@@ -153,6 +153,7 @@ public class MonoBehaviour : Behaviour
     /// <summary>Runs the routine to its first yield now; null (and an error) on an inactive object.</summary>
     public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => routine?.Stop();
+    public void StopAllCoroutines() => EngineHost.coroutines.Where(c => c.owner == this).ToList().ForEach(c => c.Stop());
 }
 
 /// <summary>Config assets: never in the scene, no messages.</summary>

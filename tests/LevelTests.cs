@@ -235,6 +235,16 @@ public class LevelTests
     }
 
     [Fact]
+    public void StageRowsKeepTheMapTypeApartFromTheMonsterHpAndTheNormalStagesAreCounted()
+    {
+        StageInfo row = StageInfo.Parse("4\t1\tRoad_1\tLevel 4\t9\t3\t-1\t5\t140\t-1\t0\t1".Split('\t').ToList());
+        Assert.Equal(3, row.monsterHp);
+        Assert.Equal(MapType.Map_1, row.mapType);
+        Game.Start();
+        Assert.Equal(20, Launch.Instance.ScriptableObjectAssetsCtr.stageConfig.GetNormalRoadNum());
+    }
+
+    [Fact]
     public void KillsAddTheStagesGoldOnThePlayWindow()
     {
         StartAt(10); // killEnemyGold 15

@@ -118,6 +118,11 @@ public class MapAndSkinTests
         // Up 60 px at speed 0.1: six points back.
         Game.Run("mouse down 100", "mouse hold 160", "mouse up 160");
         Assert.Equal(start - 6, RouteId(offset));
+        // Slowly back down, 5 px a frame: the same six points.
+        Game.Run("mouse down 160");
+        for (int y = 155; y >= 100; y -= 5) Game.Run("mouse hold " + y);
+        Game.Run("mouse up 100");
+        Assert.Equal(start, RouteId(offset));
         Game.Run("mouse down 100", "mouse hold 700");
         Assert.Equal(0, RouteId(offset));
         Game.Run("mouse up 700");
@@ -248,6 +253,17 @@ public class MapAndSkinTests
         Assert.Equal("Body_3(Clone)", Names(u.mainModeTras));
         Assert.Same(now.gameObject, u.playerMode);
         Assert.False(Active("EventMask"));
+
+        // A second body mid-swap: the incoming model goes out in its turn.
+        SkinMgr.Instance.AddSkin(5, SkinBaseItem.SkinType.PlayBody);
+        Game.Run("click UIShowModeSys SetSinComponent PlayBody", "frames 3");
+        SkinMgr.Instance.AddSkin(3, SkinBaseItem.SkinType.PlayBody);
+        Game.Run("click UIShowModeSys SetSinComponent PlayBody", "frames 1");
+        Assert.Equal("Body_3(Clone),Body_5(Clone)", Names(u.mainModeTras));
+        Game.Seconds(0.8f);
+        Assert.Equal("Body_3(Clone)", Names(u.mainModeTras));
+        Assert.Same(u.mainModeTras.GetChild(0).gameObject, u.playerMode);
+        Assert.Equal("ChangeRole_In", u.playerMode.GetComponent<AvatarControl>().anim.CurrentState);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -97,7 +97,7 @@ public class WorldTests
         }
         Assert.Equal(-30, low);
         Assert.InRange(bottomLow, -50, -45);
-        Assert.Equal(S(Vector3.zero), S(parent.localPosition));
+        Assert.Equal(S(Vector3.forward * z), S(parent.localPosition)); // the lift keeps the scrolled distance
         Assert.Equal(-20, s.scenery_d_trans.position.y);
 
         Game.Run("click ResultDlg", "frames 5", "click MainWindow Btn_OnStartGameClick", "frames 10");
