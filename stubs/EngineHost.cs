@@ -135,7 +135,7 @@ public static class EngineHost
         bool want = active && b._enabled;
         if (want && !b.onEnabled) { b.onEnabled = true; live.Add(b); Call(b, "OnEnable"); }
         else if (!want && b.onEnabled) { b.onEnabled = false; live.Remove(b); Call(b, "OnDisable"); }
-        if (!active) coroutines.Where(x => x.owner == b).ToList().ForEach(x => x.Stop());
+        if (!active && b is MonoBehaviour mb) mb.StopAllCoroutines();
     }
 
     // ---- coroutines: null = next frame, WaitForSeconds on scaled time, nested IEnumerator/Coroutine ----
