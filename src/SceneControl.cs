@@ -70,14 +70,12 @@ public class SceneControl : MonoBehaviour
 
 	private void OnEnable()
 	{
-		GameMgr.Instance.onStartGame = (Action)Delegate.Combine(GameMgr.Instance.onStartGame, new Action(StartGame));
+		GameMgr.Instance.onStartGame += StartGame;
 	}
 
 	private void OnDisable()
 	{
-		// Removing a new Action(StartGame) works because delegates compare equal by target and
-		// method.
-		GameMgr.Instance.onStartGame = (Action)Delegate.Remove(GameMgr.Instance.onStartGame, new Action(StartGame));
+		GameMgr.Instance.onStartGame -= StartGame;
 	}
 
 	private void Update()
@@ -269,9 +267,9 @@ public class SceneControl : MonoBehaviour
 		{
 			return 0f;
 		}
-		float num = SceneGen.Instance.roadLength;
+		float roadLength = SceneGen.Instance.roadLength;
 		// Gives the fraction of road still ahead. With roadLength 200 and z 50 it returns 0.75.
-		return (num - PlayerController.Instance.mTrans.position.z) / num;
+		return (roadLength - PlayerController.Instance.mTrans.position.z) / roadLength;
 	}
 
 	public void CleanScene()
@@ -283,7 +281,7 @@ public class SceneControl : MonoBehaviour
 		SceneGen.Instance.CleanUpDynamicRoot();
 		if (Boss.Instance != null)
 		{
-			UnityEngine.Object.Destroy(Boss.Instance.gameObject);
+			Destroy(Boss.Instance.gameObject);
 		}
 	}
 
@@ -336,23 +334,23 @@ public class SceneControl : MonoBehaviour
 		{
 			leftTimeScale = 0f;
 		}
-		float num = ((!(slowDownCurve == null)) ? slowDownCurve.Evaluate(leftTimeScale) : leftTimeScale);
-		if (num > 1f)
+		float timeScale = slowDownCurve != null ? slowDownCurve.Evaluate(leftTimeScale) : leftTimeScale;
+		if (timeScale > 1f)
 		{
-			num = 1f;
+			timeScale = 1f;
 			// isScaleTimeStop is set once the scale reaches 0 and cleared only when the raw value
 			// exceeds 1, so it holds between those points.
 			isScaleTimeStop = false;
 		}
-		else if (num < 0f)
+		else if (timeScale < 0f)
 		{
-			num = 0f;
+			timeScale = 0f;
 		}
-		if (num <= 0f)
+		if (timeScale <= 0f)
 		{
 			isScaleTimeStop = true;
 		}
-		Time.timeScale = num;
+		Time.timeScale = timeScale;
 		if (autoWakeUp && leftTimeScale < autoWakeUpTime)
 		{
 			// WakeUp runs before the callback so a SlowDown started inside the callback is not
@@ -469,7 +467,7 @@ public class SceneControl : MonoBehaviour
 		{
 			return;
 		}
-		Debug.LogError((object)"StartCountdown");
+		Debug.LogError("StartCountdown");
 		isCountDown = true;
 		isCanShowAD = false;
 		countDownTime = 180f;

@@ -154,16 +154,16 @@ public class SceneGen : MonoBehaviour
 
 	public void GenerateRoadClip(GameObject _roadClip, bool _isSwitch = false)
 	{
-		_roadClip.transform.SetParent(base.transform);
-		_roadClip.transform.localPosition = Vector3.down * 0f;
+		_roadClip.transform.SetParent(transform);
+		_roadClip.transform.localPosition = Vector3.zero;
 		_roadClip.transform.localEulerAngles = Vector3.zero;
 		_roadClip.transform.localScale = Vector3.one;
-		_roadClip.SetActive(value: true);
+		_roadClip.SetActive(true);
 		if (curRoadClip != null)
 		{
 			// Destroy is deferred to the end of the frame, so the old clip stays in the scene for
 			// the rest of this frame alongside the new one.
-			UnityEngine.Object.Destroy(curRoadClip.gameObject);
+			Destroy(curRoadClip.gameObject);
 		}
 		curRoadClip = _roadClip.GetComponent<RoadClip>();
 		// The road length is the end marker's local z, so progress assumes the clip starts at
@@ -180,7 +180,7 @@ public class SceneGen : MonoBehaviour
 		if (curRoadClip != null)
 		{
 			curTime = 0f;
-			while (curRoadClip.transform.localPosition.y > 0f - (roadRelativePos_Y - 1f))
+			while (curRoadClip.transform.localPosition.y > -(roadRelativePos_Y - 1f))
 			{
 				curTime += Time.deltaTime;
 				// The lerp factor grows toward 1 and starts from the current position each frame,
@@ -189,7 +189,7 @@ public class SceneGen : MonoBehaviour
 				curRoadClip.transform.localPosition = Vector3.Lerp(curRoadClip.transform.localPosition, Vector3.down * roadRelativePos_Y, curTime / changeRoadTime);
 				yield return null;
 			}
-			UnityEngine.Object.Destroy(curRoadClip.gameObject);
+			Destroy(curRoadClip.gameObject);
 			StartCoroutine(RoadClipAnimation_Enter(_roadClip));
 		}
 		else
@@ -200,11 +200,11 @@ public class SceneGen : MonoBehaviour
 
 	private IEnumerator RoadClipAnimation_Enter(GameObject _roadClip)
 	{
-		_roadClip.transform.SetParent(base.transform);
+		_roadClip.transform.SetParent(transform);
 		_roadClip.transform.localPosition = Vector3.down * roadRelativePos_Y;
 		_roadClip.transform.localEulerAngles = Vector3.zero;
 		_roadClip.transform.localScale = Vector3.one;
-		_roadClip.SetActive(value: true);
+		_roadClip.SetActive(true);
 		curRoadClip = _roadClip.GetComponent<RoadClip>();
 		roadLength = curRoadClip.endPosTf.localPosition.z;
 		yield return new WaitForSeconds(0.3f);
@@ -223,11 +223,9 @@ public class SceneGen : MonoBehaviour
 	{
 		for (int i = 0; i < spawnerStruct.Length; i++)
 		{
-			GameObject value = null;
-			value = spawnerStruct[i].prefab;
 			// Only the first entry for each type is kept, and later duplicates in the array are
 			// ignored.
-			if (!dicMonster.TryGetValue(spawnerStruct[i].type, out value))
+			if (!dicMonster.ContainsKey(spawnerStruct[i].type))
 			{
 				dicMonster[spawnerStruct[i].type] = spawnerStruct[i].prefab;
 			}
@@ -238,9 +236,7 @@ public class SceneGen : MonoBehaviour
 	{
 		for (int i = 0; i < obstacleStructs.Length; i++)
 		{
-			GameObject value = null;
-			value = obstacleStructs[i].prefab;
-			if (!dicObstacle.TryGetValue(obstacleStructs[i].type, out value))
+			if (!dicObstacle.ContainsKey(obstacleStructs[i].type))
 			{
 				dicObstacle[obstacleStructs[i].type] = obstacleStructs[i].prefab;
 			}
@@ -251,9 +247,7 @@ public class SceneGen : MonoBehaviour
 	{
 		for (int i = 0; i < propStructs.Length; i++)
 		{
-			GameObject value = null;
-			value = propStructs[i].prefab;
-			if (!dicProp.TryGetValue(propStructs[i].type, out value))
+			if (!dicProp.ContainsKey(propStructs[i].type))
 			{
 				dicProp[propStructs[i].type] = propStructs[i].prefab;
 			}
@@ -274,7 +268,7 @@ public class SceneGen : MonoBehaviour
 		{
 			// Destroying children while enumerating them is possible because Destroy is deferred
 			// to the end of the frame.
-			UnityEngine.Object.Destroy(item.gameObject);
+			Destroy(item.gameObject);
 		}
 	}
 }
