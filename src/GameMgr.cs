@@ -84,7 +84,7 @@ public class GameMgr
     /// <summary>
     /// 加载玩家关卡数据
     /// </summary>
-    public void LoadingDta(int index,bool isOpenTest = false) {
+    public void LoadingData(int index,bool isOpenTest = false) {
         // Test mode takes the given index as the best level. In both modes the current level
         // starts equal to the best.
         if (isOpenTest)

@@ -15,10 +15,10 @@ public class GiftMgr : IUpdate
     /// <summary>
     /// 礼包倒计时时长
     /// </summary>
-    int EnergyRecoveryStep = 80;
+    int GiftCountDownStep = 80;
 
     /// <summary>
-    /// Countdown length in seconds, copied from EnergyRecoveryStep (80) in Init.
+    /// Countdown length in seconds, copied from GiftCountDownStep (80) in Init.
     /// </summary>
     int timeStep;
 
@@ -79,7 +79,7 @@ public class GiftMgr : IUpdate
     /// </summary>
     public void Init()
     {
-        timeStep = EnergyRecoveryStep;
+        timeStep = GiftCountDownStep;
         string times = PlayerPrefs.GetString(keyGiftLastTime);
 
         // An empty string means no gift was ever opened. Any saved start resumes the check, which

@@ -31,51 +31,51 @@ public class GunListConfig : ScriptableObject
         this._dicGunMode = new Dictionary<string, GameObject>();
         if (this.modeList_Gun != null)
         {
-            foreach (var sprite in this.modeList_Gun)
+            foreach (var prefab in this.modeList_Gun)
             {
                 // Unity's null check also skips empty or destroyed slots.
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
                 // Objects sharing a name overwrite each other, and the last one in the list wins.
-                this._dicGunMode[sprite.name] = sprite;
+                this._dicGunMode[prefab.name] = prefab;
             }
         }
         this._dicBullet = new Dictionary<string, GameObject>();
         if (this.bulletList != null)
         {
-            foreach (var sprite in this.bulletList)
+            foreach (var prefab in this.bulletList)
             {
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
-                this._dicBullet[sprite.name] = sprite;
+                this._dicBullet[prefab.name] = prefab;
             }
         }
         this._dicHitEffect = new Dictionary<string, GameObject>();
         if (this.hitEffectList != null)
         {
-            foreach (var sprite in this.hitEffectList)
+            foreach (var prefab in this.hitEffectList)
             {
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
-                this._dicHitEffect[sprite.name] = sprite;
+                this._dicHitEffect[prefab.name] = prefab;
             }
         }
         this._dicDieEffect = new Dictionary<string, GameObject>();
         if (this.dieEffectList != null)
         {
-            foreach (var sprite in this.dieEffectList)
+            foreach (var prefab in this.dieEffectList)
             {
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
-                this._dicDieEffect[sprite.name] = sprite;
+                this._dicDieEffect[prefab.name] = prefab;
             }
         }
     }
@@ -85,14 +85,14 @@ public class GunListConfig : ScriptableObject
     /// </summary>
     public GameObject GetGunMode(string name)
     {
-        GameObject sprite = null;
-        this._dicGunMode.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dicGunMode.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find mode with name " + name);
             return null;
         }
-        return Instantiate(sprite);
+        return Instantiate(prefab);
     }
 
     /// <summary>
@@ -101,14 +101,14 @@ public class GunListConfig : ScriptableObject
     /// </summary>
     public GameObject GetBulletMode(string name)
     {
-        GameObject sprite = null;
-        this._dicBullet.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dicBullet.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find mode with name " + name);
             return null;
         }
-        return sprite;
+        return prefab;
     }
 
     /// <summary>
@@ -116,25 +116,25 @@ public class GunListConfig : ScriptableObject
     /// </summary>
     public GameObject GetHitEffect(string name)
     {
-        GameObject sprite = null;
-        this._dicHitEffect.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dicHitEffect.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find mode with name " + name);
             return null;
         }
-        return sprite;
+        return prefab;
     }
 
     public GameObject GetDieEffect(string name)
     {
-        GameObject sprite = null;
-        this._dicDieEffect.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dicDieEffect.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find mode with name " + name);
             return null;
         }
-        return sprite;
+        return prefab;
     }
 }

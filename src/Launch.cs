@@ -54,9 +54,9 @@ public class Launch : MonoBehaviour
     /// </summary>
     void CreatScriptableObjectAssets()
     {
-        GameObject ScriptableObjectAssetsCtr = Instantiate(ScriptableObjectAssetsCtrGo);
-        ScriptableObjectAssetsCtr.transform.SetParent(this.transform);
-        _ScriptableObjectAssetsCtr = ScriptableObjectAssetsCtr.GetComponent<ScriptableObjectAssetsCtr>();
+        GameObject assetsCtrGo = Instantiate(ScriptableObjectAssetsCtrGo);
+        assetsCtrGo.transform.SetParent(this.transform);
+        _ScriptableObjectAssetsCtr = assetsCtrGo.GetComponent<ScriptableObjectAssetsCtr>();
     }
 
     IEnumerator LoadingData()
@@ -95,7 +95,7 @@ public class Launch : MonoBehaviour
         CurrencyMgr.Instance.LoadingData();
         yield return null;
         // Runs last, using the test fields: with isOpen set, index becomes the highest level.
-        GameMgr.Instance.LoadingDta(index, isOpen);
+        GameMgr.Instance.LoadingData(index, isOpen);
 
         SDKControl.Instance.DoStatistics(2, "进入主界面");
     }

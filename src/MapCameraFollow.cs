@@ -89,16 +89,16 @@ public class MapCameraFollow : MonoBehaviour {
 
     public void InitCameraStatue()
     {
-        int subCameraHeight = MapBehaviour.Instance.GetIntervalLength();
+        int subLength = MapBehaviour.Instance.GetIntervalLength();
 
         isFollow = false;
         routeList = MapBehaviour.Instance.GetRoutePosition();
         // The offset maps route point subLength exactly onto the starting camera position, so
         // routeList needs more than subLength points.
-        offsetVec = cameraStartPos - routeList[subCameraHeight];
+        offsetVec = cameraStartPos - routeList[subLength];
         curPositionId = MapBehaviour.Instance.GetCurRouteId(GameMgr.Instance.CurLevel);
         // The starting index keeps a subLength margin at both ends.
-        curPositionId = Mathf.Clamp(curPositionId, subCameraHeight, routeList.Count - subCameraHeight - 1);
+        curPositionId = Mathf.Clamp(curPositionId, subLength, routeList.Count - subLength - 1);
         camTarget = offsetVec + routeList[curPositionId];
     }
     public void SetCameraFollowStatue(bool _isFollow)

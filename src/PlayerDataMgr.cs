@@ -20,7 +20,7 @@ public class PlayerDataMgr
 
     private GunConfig _gunConfig;
     private TrailConfig _trailConfig;
-    private PlayerModeConfig _palyerModeConfig;
+    private PlayerModeConfig _playerModeConfig;
 
     private int curShootSpeedLevel;
     private int curDamageLevel;
@@ -54,10 +54,7 @@ public class PlayerDataMgr
     }
 
     #region 玩家属性
-    /// <summary>
-    /// Returns the shoot speed level.
-    /// </summary>
-    public int CurHealthLevel
+    public int CurShootSpeedLevel
     {
         get { return curShootSpeedLevel; }
     }
@@ -158,29 +155,28 @@ public class PlayerDataMgr
     /// <summary>
     /// 升级射速等级
     /// </summary>
-    public void LevelUpHealthLevel()
+    public void LevelUpShootSpeedLevel()
     {
-        // Raises the shoot speed level.
         curShootSpeedLevel++;
-        SavaData();
+        SaveData();
     }
 
     public void LevelUpDamageLevel()
     {
         curDamageLevel++;
-        SavaData();
+        SaveData();
     }
 
     public void LevelUpCoinMultiplier()
     {
         curCoinLevel++;
-        SavaData();
+        SaveData();
     }
 
     /// <summary>
     /// Writes all three levels on every upgrade, not just the one that changed.
     /// </summary>
-    private void SavaData()
+    private void SaveData()
     {
         PlayerPrefs.SetString(Key_CurShootSpeedLevel, curShootSpeedLevel.ToString());
         PlayerPrefs.SetString(Key_CurDamageLevel, curDamageLevel.ToString());

@@ -17,14 +17,14 @@ public class PlayerModeListConfig : ScriptableObject
         this._dicMode = new Dictionary<string, GameObject>();
         if (this.modeList != null)
         {
-            foreach (var sprite in this.modeList)
+            foreach (var prefab in this.modeList)
             {
                 // Unity's null check also skips empty or destroyed slots.
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
-                this._dicMode[sprite.name] = sprite;
+                this._dicMode[prefab.name] = prefab;
             }
         }
     }
@@ -34,13 +34,13 @@ public class PlayerModeListConfig : ScriptableObject
     /// </summary>
     public GameObject GetMode(string name)
     {
-        GameObject sprite = null;
-        this._dicMode.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dicMode.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find mode with name " + name);
             return null;
         }
-        return Instantiate(sprite);
+        return Instantiate(prefab);
     }
 }

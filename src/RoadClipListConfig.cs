@@ -17,13 +17,13 @@ public class RoadClipListConfig : ScriptableObject
         this._dic = new Dictionary<string, GameObject>();
         if (this.roadClipList != null)
         {
-            foreach (var sprite in this.roadClipList)
+            foreach (var prefab in this.roadClipList)
             {
-                if (!sprite)
+                if (!prefab)
                 {
                     continue;
                 }
-                this._dic[sprite.name] = sprite;
+                this._dic[prefab.name] = prefab;
             }
         }
     }
@@ -33,14 +33,14 @@ public class RoadClipListConfig : ScriptableObject
     /// </summary>
     public GameObject GetRoadClip(string name)
     {
-        GameObject sprite = null;
-        this._dic.TryGetValue(name, out sprite);
-        if (!sprite)
+        GameObject prefab = null;
+        this._dic.TryGetValue(name, out prefab);
+        if (!prefab)
         {
             Debugger.LogError("Cannot find image with name " + name);
             return null;
         }
-        return Instantiate(sprite);
+        return Instantiate(prefab);
     }
 
     /// <summary>

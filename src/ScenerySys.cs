@@ -22,7 +22,7 @@ public class ScenerySys : MonoBehaviour
 
     public float maxLength = 1300;
 
-    private float secenryMoveSpeed=100;
+    private float sceneryMoveSpeed=100;
 
     private float sceneryNumber = 3;
 
@@ -36,7 +36,7 @@ public class ScenerySys : MonoBehaviour
 
     //游戏结束抬起的高度
     private float curTime;
-    private float ralative_Y;
+    private float relative_Y;
     private float totalTime;
 
     void Awake()
@@ -151,10 +151,10 @@ public class ScenerySys : MonoBehaviour
             moveId++;
           
         }
-        curMoveLength += secenryMoveSpeed * Time.deltaTime;
+        curMoveLength += sceneryMoveSpeed * Time.deltaTime;
         // The parent moves back by the same amount counted into curMoveLength, keeping the two in
         // step.
-        parentTrans.Translate(Vector3.back * secenryMoveSpeed * Time.deltaTime);
+        parentTrans.Translate(Vector3.back * sceneryMoveSpeed * Time.deltaTime);
     }
 
     /// <summary>
@@ -179,7 +179,7 @@ public class ScenerySys : MonoBehaviour
     //路面抬起动画
     public void SceneryChangeAni(float roadPos_Y ,float _totalTime)
     {
-        ralative_Y = roadPos_Y;
+        relative_Y = roadPos_Y;
         totalTime = _totalTime;
 
          scenery_d_pos2 = scenery_d_pos1 + Vector3.down * roadPos_Y;
@@ -203,16 +203,16 @@ public class ScenerySys : MonoBehaviour
         yield return null;
         curTime = 0;
         // Lerping from the current position with a growing t eases in and reaches the target by
-        // totalTime. The loop stops within 1 unit, then snaps. With ralative_Y of 1 or less it is
+        // totalTime. The loop stops within 1 unit, then snaps. With relative_Y of 1 or less it is
         // skipped.
-        while (parentTrans.localPosition.y > -(ralative_Y-1))
+        while (parentTrans.localPosition.y > -(relative_Y-1))
         {
           curTime += Time.deltaTime;
-          parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.down * ralative_Y + Vector3.forward * parentTrans.localPosition.z, curTime/ totalTime);
+          parentTrans.localPosition = Vector3.Lerp(parentTrans.localPosition, Vector3.down * relative_Y + Vector3.forward * parentTrans.localPosition.z, curTime/ totalTime);
             scenery_d_trans.position = Vector3.Lerp(scenery_d_trans.position, scenery_d_pos2, curTime / totalTime);
             yield return null;
         }
-        parentTrans.localPosition = Vector3.down * ralative_Y + Vector3.forward * parentTrans.localPosition.z;
+        parentTrans.localPosition = Vector3.down * relative_Y + Vector3.forward * parentTrans.localPosition.z;
     }
 
     IEnumerator Step_2()

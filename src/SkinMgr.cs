@@ -102,8 +102,8 @@ public class SkinMgr
     {
         // The default "1:1,1" makes index 1 current and owned at level 1, so a fresh install owns
         // the first skin of each kind.
-        string kyePlayer = PlayerPrefs.GetString(Key_Skin_PlayerMode_Status, "1:1,1");
-        ParseSkinByString(kyePlayer, ref this.dicPlayerMode, ref _curPlayerModeIndex, true);
+        string keyPlayer = PlayerPrefs.GetString(Key_Skin_PlayerMode_Status, "1:1,1");
+        ParseSkinByString(keyPlayer, ref this.dicPlayerMode, ref _curPlayerModeIndex, true);
 
         string keyGun = PlayerPrefs.GetString(Key_Skin_GunMode_Status, "1:1,1");
         ParseSkinByString(keyGun, ref this.dicGunMode, ref _curGunModeIndex, true);

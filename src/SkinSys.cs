@@ -25,7 +25,7 @@ public class SkinSys : MonoBehaviour {
     private PlayerModeListConfig _playerModeList;
     private GunListConfig _gunModeList;
     private TrailListConfig _trailList;
-    private AvatarControl avatarContor;
+    private AvatarControl avatarControl;
 
     public Weapon weapon;
 
@@ -58,7 +58,7 @@ public class SkinSys : MonoBehaviour {
     }
     /// <summary>
     /// Must run first, because the guns and trails attach to this avatar's palm nodes. The gun or
-    /// trail setup leaves avatarContor null if no character has been built yet.
+    /// trail setup leaves avatarControl null if no character has been built yet.
     /// </summary>
     public void SetPlayerModeComponent()
     {
@@ -72,13 +72,13 @@ public class SkinSys : MonoBehaviour {
         playerMode = _playerModeList.GetMode(curPlayerModName);
         playerMode.transform.SetParent(transform);
         playerMode.transform.localPosition = Vector3.zero;
-        AvatarControl _avatarContor = playerMode.GetComponent<AvatarControl>();
-		_avatarContor.anim.CrossFade("Show_01", 0.1f);
-        avatarContor = _avatarContor;
+        AvatarControl _avatarControl = playerMode.GetComponent<AvatarControl>();
+		_avatarControl.anim.CrossFade("Show_01", 0.1f);
+        avatarControl = _avatarControl;
         //给所有Animator设置paly器
-        PlayerController.Instance.SetSkin(_avatarContor);
+        PlayerController.Instance.SetSkin(_avatarControl);
 
-        _avatarContor.MaterialControl(true);
+        _avatarControl.MaterialControl(true);
         
 		// Rebuilt after every character change, since the old palm nodes belong to the old model.
 		SetGunModeComponent();
@@ -98,7 +98,7 @@ public class SkinSys : MonoBehaviour {
 		weapon.InitData(_gunModeList.GetBulletMode(curGunModInfo.bulletName));
 
 		gunModeL = _gunModeList.GetGunMode(curGunModInfo.gunName);
-        gunModeL.transform.SetParent(avatarContor.palmLNode);
+        gunModeL.transform.SetParent(avatarControl.palmLNode);
         gunModeL.transform.localPosition = Vector3.zero;
         // Only the left gun is turned 180° about local X. The right gun and both trails keep the
         // palm node's rotation.
@@ -106,7 +106,7 @@ public class SkinSys : MonoBehaviour {
 
 
         gunModeR = _gunModeList.GetGunMode(curGunModInfo.gunName);
-        gunModeR.transform.SetParent(avatarContor.palmRNode);
+        gunModeR.transform.SetParent(avatarControl.palmRNode);
         gunModeR.transform.localPosition = Vector3.zero;
         gunModeR.transform.localRotation = Quaternion.identity;
     }
@@ -123,12 +123,12 @@ public class SkinSys : MonoBehaviour {
         TrailInfo curTrailInfo = SkinMgr.Instance.GetTrailingInfo(curTrailIndex);
 
         trail_L = _trailList.GetMode(curTrailInfo.trailName);
-        trail_L.transform.SetParent(avatarContor.palmLNode);
+        trail_L.transform.SetParent(avatarControl.palmLNode);
         trail_L.transform.localPosition = Vector3.zero;
         trail_L.transform.localRotation = Quaternion.identity;
 
         trail_R = _trailList.GetMode(curTrailInfo.trailName);
-        trail_R.transform.SetParent(avatarContor.palmRNode);
+        trail_R.transform.SetParent(avatarControl.palmRNode);
         trail_R.transform.localPosition = Vector3.zero;
         trail_R.transform.localRotation = Quaternion.identity;
         // Trails are shown after every rebuild.
@@ -146,7 +146,7 @@ public class SkinSys : MonoBehaviour {
 
     public void ChangeModeAni()
     {
-        avatarContor.PlayAnimation_ChangingRole("ChangingRole");
+        avatarControl.PlayAnimation_ChangingRole("ChangingRole");
     }
 
 }

@@ -159,8 +159,8 @@ public class StageConfig : AbstractConfig
 
     public int GetNormalRoadNum()
     {
-        int id = 0;
-        Debug.LogError(id);
+        int count = 0;
+        Debug.LogError(count);
         if (this._dicDailyRoad == null)
         {
             this.initDict();
@@ -170,12 +170,12 @@ public class StageConfig : AbstractConfig
         {
             if (info.roadType == RoadType.normal)
             {
-                id += 1;
-                Debug.LogError(id);
+                count += 1;
+                Debug.LogError(count);
             }
         }
 
-        return id;
+        return count;
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public class UIAnimPool : MonoBehaviour
         // The step splits a full turn evenly over count items. With count 4 the step is π/2, so
         // items fan out straight up, right, down and left. A count of 0 skips the loop, so the
         // infinite step is never used.
-        float _angel = (float)System.Math.PI * 2 / count;
+        float _angleStep = (float)System.Math.PI * 2 / count;
         for (int i = 0; i < count; ++i)
         {
             GameObject go = Instantiate(mianWindowInfo.itemPrefab, transform);
@@ -93,8 +93,8 @@ public class UIAnimPool : MonoBehaviour
                 Sequence sequence3 = DOTween.Sequence();
                 //飞向UI坐标中心点
                 sequence3.Append(go.gameObject.transform.DOMove(
-                    go.gameObject.transform.position + new Vector3(_radius * (float)System.Math.Sin(_angle + _angel * i),
-                        _radius * (float)System.Math.Cos(_angle + _angel * i), 0), 0.33f));
+                    go.gameObject.transform.position + new Vector3(_radius * (float)System.Math.Sin(_angle + _angleStep * i),
+                        _radius * (float)System.Math.Cos(_angle + _angleStep * i), 0), 0.33f));
                 sequence3.Append(go.gameObject.transform
                     .DOMove(endPos.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InCubic));
                 // Runs once per item, after that item has reached the target.
@@ -140,7 +140,7 @@ public class UIAnimPool : MonoBehaviour
     void CreateEffect( UIAnimItemInfo info,Vector3 startPos, Action ac = null)
     {
         float _angle = 0;
-        float _angel = (float)System.Math.PI * 2 / info.num;
+        float _angleStep = (float)System.Math.PI * 2 / info.num;
         // The local moves below only land on the target while this object's local space matches
         // the canvas's centred space.
         Vector3 trueEnd = WorldToScreen(info.endPositionGo.transform);
@@ -156,8 +156,8 @@ public class UIAnimPool : MonoBehaviour
             //飞金币动画
             Sequence sequence3 = DOTween.Sequence();
             //飞向UI坐标中心点
-            sequence3.Append(go.GetComponent<RectTransform>().DOLocalMove((Vector3)go.GetComponent<RectTransform>().anchoredPosition + new Vector3(_radius * (float)System.Math.Sin(_angle + _angel * i),
-                _radius * (float)System.Math.Cos(_angle + _angel * i), 0), 0.33f));
+            sequence3.Append(go.GetComponent<RectTransform>().DOLocalMove((Vector3)go.GetComponent<RectTransform>().anchoredPosition + new Vector3(_radius * (float)System.Math.Sin(_angle + _angleStep * i),
+                _radius * (float)System.Math.Cos(_angle + _angleStep * i), 0), 0.33f));
             sequence3.Append(go.GetComponent<RectTransform>().DOLocalMove(trueEnd, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InCubic));
             sequence3.AppendCallback(() =>
             {

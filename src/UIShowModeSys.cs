@@ -31,7 +31,7 @@ public class UIShowModeSys : MonoBehaviour
     private GameObject trail_L;
     [Header("Trail_R")]
     private GameObject trail_R;
-    private AvatarControl avatarContor;
+    private AvatarControl avatarControl;
     [Header("枪支界面模型")]
     public Transform gunTransParent;
     public GameObject _gunMode;
@@ -74,7 +74,7 @@ public class UIShowModeSys : MonoBehaviour
         playerMode = SetPlayerModeComponent();
     }
     /// <summary>
-    /// createPos is local to mainModeTras. avatarContor is pointed at the new model before guns and
+    /// createPos is local to mainModeTras. avatarControl is pointed at the new model before guns and
     /// trails are built, because they hang from its palm nodes.
     /// </summary>
     private GameObject SetPlayerModeComponent(Vector3 createPos = new Vector3())
@@ -85,9 +85,8 @@ public class UIShowModeSys : MonoBehaviour
         mode.transform.SetParent(mainModeTras);
         mode.transform.localPosition = createPos;
         mode.transform.localScale = Vector3.one;
-        AvatarControl avatarControl = mode.GetComponent<AvatarControl>();
-        avatarContor = avatarControl;
-        avatarContor.MaterialControl();
+        avatarControl = mode.GetComponent<AvatarControl>();
+        avatarControl.MaterialControl();
         SetGunModeComponent();
         SetTrailComponent();
         return mode;
@@ -110,11 +109,11 @@ public class UIShowModeSys : MonoBehaviour
         int modeIndex = SkinMgr.Instance.GetGunModeIndex;
         GunInfo gunInfo = SkinMgr.Instance.GetGunInfo(modeIndex);
         gunModeL = _gunListConfig.GetGunMode(gunInfo.gunName);
-        gunModeL.transform.SetParent(avatarContor.palmLNode);
+        gunModeL.transform.SetParent(avatarControl.palmLNode);
         gunModeL.transform.localPosition = Vector3.zero;
         gunModeL.transform.localRotation = Quaternion.Euler(new Vector3(180, 0, 0));
         gunModeR = _gunListConfig.GetGunMode(gunInfo.gunName);
-        gunModeR.transform.SetParent(avatarContor.palmRNode);
+        gunModeR.transform.SetParent(avatarControl.palmRNode);
         gunModeR.transform.localPosition = Vector3.zero;
         gunModeR.transform.localRotation = Quaternion.identity;
     }
@@ -133,11 +132,11 @@ public class UIShowModeSys : MonoBehaviour
 
         TrailInfo trailInfo = SkinMgr.Instance.GetTrailingInfo(modeIndex);
         trail_L = _trailList.GetMode(trailInfo.trailName);
-        trail_L.transform.SetParent(avatarContor.palmLNode);
+        trail_L.transform.SetParent(avatarControl.palmLNode);
         trail_L.transform.localPosition = Vector3.zero;
         trail_L.transform.localRotation = Quaternion.identity;
         trail_R = _trailList.GetMode(trailInfo.trailName);
-        trail_R.transform.SetParent(avatarContor.palmRNode);
+        trail_R.transform.SetParent(avatarControl.palmRNode);
         trail_R.transform.localPosition = Vector3.zero;
         trail_R.transform.localRotation = Quaternion.identity;
     }
@@ -205,11 +204,11 @@ public class UIShowModeSys : MonoBehaviour
                 break;
             case SkinBaseItem.SkinType.Gun:
                 SetGunModeComponent();
-                avatarContor.PlayAnimation_ChangingRole("ChangingRole");
+                avatarControl.PlayAnimation_ChangingRole("ChangingRole");
                 break;
             case SkinBaseItem.SkinType.Trailing:
                 SetTrailComponent();
-                avatarContor.PlayAnimation_ChangingRole("ChangingRole");
+                avatarControl.PlayAnimation_ChangingRole("ChangingRole");
                 break;
         }
     }
@@ -246,8 +245,7 @@ public class UIShowModeSys : MonoBehaviour
             Destroy(beforeMode);
         }
         beforeMode = playerMode;
-        AvatarControl avatarControl = beforeMode.GetComponent<AvatarControl>();
-        oldAvatarC = avatarControl;
+        oldAvatarC = beforeMode.GetComponent<AvatarControl>();
         beforegunModeL = Instantiate(gunModeL, oldAvatarC.palmLNode);
         beforegunModeL.transform.localPosition = Vector3.zero;
         beforegunModeL.transform.localRotation = Quaternion.Euler(new Vector3(180, 0, 0));
@@ -300,10 +298,10 @@ public class UIShowModeSys : MonoBehaviour
 
         //第二步获取左右手枪支
         GunInfo gunInfo = SkinMgr.Instance.GetGunInfo(dataId.gunID);
-        GameObject GunLeftMode = _gunListConfig.GetGunMode(gunInfo.gunName);
-        GunLeftMode.transform.SetParent(avatarCtr.palmLNode);
-        GunLeftMode.transform.localPosition = Vector3.zero;
-        GunLeftMode.transform.localRotation = Quaternion.Euler(new Vector3(180, 0, 0));
+        GameObject gunLeftMode = _gunListConfig.GetGunMode(gunInfo.gunName);
+        gunLeftMode.transform.SetParent(avatarCtr.palmLNode);
+        gunLeftMode.transform.localPosition = Vector3.zero;
+        gunLeftMode.transform.localRotation = Quaternion.Euler(new Vector3(180, 0, 0));
         GameObject gunRightMode = _gunListConfig.GetGunMode(gunInfo.gunName);
         gunRightMode.transform.SetParent(avatarCtr.palmRNode);
         gunRightMode.transform.localPosition = Vector3.zero;

@@ -33,28 +33,28 @@ public class Weapon : MonoBehaviour {
     {
         // Always fires one straight bullet and a muzzle effect. With the buff, two more fly at
         // ±intervalAngle: an angle of 15 gives -15°, 0° and 15°.
-        CreateButtle(bulletPrefab);
+        CreateBullet(bulletPrefab);
         // The effect is not parented, so it stays where it spawned.
         GameObject fireEffectGo = Instantiate(fireEffect);
         fireEffectGo.transform.position = gunFront.position;
         if (PlayerController.Instance.IsAddBulletBuff)
         {
             float _angle = PlayerController.Instance.intervalAngle;
-            CreateButtle(bulletPrefab, _angle);
-            CreateButtle(bulletPrefab, -_angle);
+            CreateBullet(bulletPrefab, _angle);
+            CreateBullet(bulletPrefab, -_angle);
         }
     }
 
     /// <summary>
     /// 创建子弹
     /// </summary>
-    private void CreateButtle(GameObject prefab,float _angle=0f)
+    private void CreateBullet(GameObject prefab,float _angle=0f)
     {
-        GameObject button = Instantiate(prefab);
-        button.transform.position = gunFront.position;
+        GameObject bullet = Instantiate(prefab);
+        bullet.transform.position = gunFront.position;
         // Sets the world rotation outright, so the gun's own facing is ignored. The same angle
         // drives the bullet's velocity.
-        button.transform.eulerAngles = Vector3.up * _angle;
-        button.transform.GetComponent<Bullet>().SetVelocity(_angle);
+        bullet.transform.eulerAngles = Vector3.up * _angle;
+        bullet.transform.GetComponent<Bullet>().SetVelocity(_angle);
     }
 }

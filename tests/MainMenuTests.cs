@@ -272,14 +272,14 @@ public class MainMenuTests
         Assert.Equal((1.0f, 10, 100), (d.GetCurShootSpeed(), d.GetCurShootPercent(), d.GetLevelUpShootSpeedNeedCoin()));
         Assert.Equal((10, 20, 100), (d.GetCurDamage(), d.GetCurDamagePercent(), d.GetLevelUpDamageNeedCoin()));
         Assert.Equal((100, 10, 120), (d.GetMultiplierByLevel(), d.GetMultiplierPercent(), d.GetLevelUpCoinMultiplierNeedCoin()));
-        d.LevelUpHealthLevel();
+        d.LevelUpShootSpeedLevel();
         d.LevelUpDamageLevel();
         d.LevelUpDamageLevel();
         d.LevelUpCoinMultiplier();
 
         Game.Start(prefs: prefs);
         d = PlayerDataMgr.Instance;
-        Assert.Equal((2, 3, 2), (d.CurHealthLevel, d.CurDamageLevel, d.CurCoinLevel));
+        Assert.Equal((2, 3, 2), (d.CurShootSpeedLevel, d.CurDamageLevel, d.CurCoinLevel));
         Assert.Equal((1.1f, 200), (d.GetCurShootSpeed(), d.GetLevelUpShootSpeedNeedCoin()));
         Assert.Equal((14, 300), (d.GetCurDamage(), d.GetLevelUpDamageNeedCoin()));
         Assert.Equal((110, 240), (d.GetMultiplierByLevel(), d.GetLevelUpCoinMultiplierNeedCoin()));
