@@ -75,9 +75,6 @@ public class CameraFollow : MonoBehaviour
         targetPos.y = camTarget.position.y + height;
         targetPos.z = camTarget.position.z - distance;
 
-        Vector3 targetRot = Vector3.zero;
-        targetRot.x = rotateX;
-
         transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, smoothness);
         // Only pitch is damped. Yaw and roll are always zero.
         transform.rotation = Quaternion.Euler(Vector3.right * Mathf.SmoothDamp(transform.localEulerAngles.x, rotateX, ref velocityF, smoothness));
@@ -92,9 +89,6 @@ public class CameraFollow : MonoBehaviour
         targetPos.x = camTarget.position.x;
         targetPos.y = camTarget.position.y + height;
         targetPos.z = camTarget.position.z - distance;
-
-        Vector3 targetRot = Vector3.zero;
-        targetRot.x = rotateX;
 
 
         transform.position = targetPos;
@@ -199,8 +193,6 @@ public class CameraFollow : MonoBehaviour
         while (moveTimer < 1)
         {
             moveTimer += Time.deltaTime;
-            Vector3 rotate = Vector3.zero;
-            rotate.x = rotateX;
             transform.position = Vector3.SmoothDamp(transform.position, targetTrans.position, ref velocity, smoothness);
             transform.rotation = Quaternion.Euler(Vector3.right * Mathf.SmoothDamp(transform.localEulerAngles.x, rotateX, ref velocityF, smoothness));
             yield return null;

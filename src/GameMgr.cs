@@ -57,8 +57,7 @@ public class GameMgr
     /// </summary>
     public int ReturnInfoId()
     {
-        int playerinfoIndex = _curLevel;
-        return playerinfoIndex;
+        return _curLevel;
     }
 
     /// <summary>

@@ -81,9 +81,6 @@ public class MapCameraFollow : MonoBehaviour {
         targetPos.y = camTarget.y + height;
         targetPos.z = camTarget.z - distance;
 
-        Vector3 targetRot = Vector3.zero;
-        targetRot.x = rotateX;
-
         transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, smoothness);
     }
 
@@ -114,8 +111,6 @@ public class MapCameraFollow : MonoBehaviour {
     }
     private void OnDrawGizmos()
     {
-        Vector3 begin = Vector3.zero;
-        Vector3 end = Vector3.zero;
         if (isFollow)
         {
             Gizmos.color = Color.red;

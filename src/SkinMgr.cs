@@ -378,7 +378,7 @@ public class SkinMgr
 
         if (dicGunMode == null)
         {
-            // With no loaded data the answer is 2 and isHave is false.
+            // With no loaded data the answer is 1 and isHave is false.
             isHave = false;
 
             return result;

@@ -1,8 +1,5 @@
-#pragma warning disable IDE0051, IDE0044
 using System.Collections;
 using UnityEngine;
-
-#pragma warning restore IDE0051, IDE0044
 
 /// <summary>
 /// Builds the skinned player model, the gun panel preview and the result-screen clone. Instance is

@@ -1,7 +1,4 @@
-#pragma warning disable IDE0051, IDE0044
 using UnityEngine;
-
-#pragma warning restore IDE0051, IDE0044
 
 public class WarningTrigger : MonoBehaviour {
 
